@@ -1,0 +1,92 @@
+using System;
+using System.Collections;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using UnityEngine.UI;
+
+using DG.Tweening;
+
+using GALDARA.Jalvirio.Core;
+
+/// <summary>
+/// Opens the rest choice dialog and, from it, the skill upgrade dialog, making each one once and
+/// reusing it after.
+/// </summary>
+public class InGameRestSelectParts : UiPartsBase
+{
+	[SerializeField]
+	private InGameBattleRestSelectDialog restSelectDialogPrefab;
+	private InGameBattleRestSelectDialog restSelectDialog;
+	
+	[SerializeField]
+	private InGameBattleUpdateSkillDialog updateSkillDialogPrefab;
+	private InGameBattleUpdateSkillDialog updateSkillDialog;
+	
+	protected override UiEventData[] partsCustomEventDatas
+	{
+		get
+		{
+			return new UiEventData[]
+			{
+				new UiEventData
+				{
+					eventKey = "ShowRestSelectDialogEvent",
+					targetMethod = ShowRestSelectDialog
+				},
+			};
+		}
+	}
+
+	public override IEnumerator OnSetUp(RectTransform partsRoot, GameDataManagerBase gameData)
+	{
+		yield break;
+	}
+
+	public void ShowRestSelectDialog(UiEventNotification notification)
+	{
+		if (this.restSelectDialog == null)
+		{
+			var dialogRoot = GameMainSceneBase.I.UiManager.CurrentUiLayout.DialogRoot;
+
+			// Dialogs are made on first use under the current layout's dialog root and fill it.
+			this.restSelectDialog = GameObject.Instantiate(this.restSelectDialogPrefab.gameObject).GetComponent<InGameBattleRestSelectDialog>();
+			this.restSelectDialog.CachedRectTrans.SetParent(dialogRoot);
+			this.restSelectDialog.CachedRectTrans.SetLocalPosition(Vector3.zero);
+			this.restSelectDialog.CachedRectTrans.localScale = Vector3.one;
+			this.restSelectDialog.CachedRectTrans.sizeDelta = dialogRoot.sizeDelta;
+
+			// The rest dialog passes a completion callback that goes straight to the upgrade
+			// dialog.
+			this.restSelectDialog.SetUp(delegate (Action complete)
+			{
+				this.OpenUpdateSkillDialog(complete);
+			});
+		}
+
+		this.restSelectDialog.Open(DialogBase.UiOpenBehavior.Overlay);
+	}
+
+	public void OpenUpdateSkillDialog(Action onUpdateComplete)
+	{
+		if (this.updateSkillDialog == null)
+		{
+			var dialogRoot = GameMainSceneBase.I.UiManager.CurrentUiLayout.DialogRoot;
+
+			this.updateSkillDialog = GameObject.Instantiate(this.updateSkillDialogPrefab.gameObject).GetComponent<InGameBattleUpdateSkillDialog>();
+			this.updateSkillDialog.CachedRectTrans.SetParent(dialogRoot);
+			this.updateSkillDialog.CachedRectTrans.SetLocalPosition(Vector3.zero);
+			this.updateSkillDialog.CachedRectTrans.localScale = Vector3.one;
+			this.updateSkillDialog.CachedRectTrans.sizeDelta = dialogRoot.sizeDelta;
+
+			// SetUp only runs on first creation, so later opens reuse the first completion
+			// callback rather than a new one.
+			this.updateSkillDialog.SetUp(false, 1, onUpdateComplete);
+		}
+
+		this.updateSkillDialog.Open(DialogBase.UiOpenBehavior.Overlay);
+	}
+
+	protected override void UpdateTextLanguage(MessageData newMessageData)
+	{
+	}
+}

@@ -1,0 +1,63 @@
+using UnityEngine;
+using GALDARA.Jalvirio.Core;
+using System.Collections;
+using System;
+using GameSetting.Sound;
+
+/// <summary>
+/// Event stage scene; currently it only shows the background.
+/// </summary>
+public class IngameSceneEventDirection : DirectionBase
+{
+    public enum BgType
+    {
+        Bg1 = 0,
+        Bg2,
+        Bg3,
+    }
+
+    public override Type BgStateEnumType => typeof(BgType);
+    protected override int CurrentDirectionEnumIndex => (int)InGameMainSceneModelManager.DirectionType.Event;
+
+    protected override GameSetting.Sound.Audio_ID[] UsedSeList =>
+        new GameSetting.Sound.Audio_ID[]
+       {
+       };
+
+    protected override IEnumerator OnSetUp()
+    {
+        yield break;
+    }
+
+    protected override void Prepare()
+    {
+    }
+
+    protected override void PrepareBackGroundStateData(ref int currentBgStateEnumType)
+    {
+        // The background follows map progress.
+        switch (GameDataManager.I.Player.IngameData.CurrentProgress)
+        {
+            case MapProgress.One:
+                currentBgStateEnumType = (int)BgType.Bg1;
+                break;
+            case MapProgress.Two:
+                currentBgStateEnumType = (int)BgType.Bg2;
+                break;
+            case MapProgress.Three:
+                currentBgStateEnumType = (int)BgType.Bg3;
+                break;
+        }
+    }
+
+    public override IEnumerator PlayOpenDirection()
+    {
+        ShowAllBg();
+        yield break;
+    }
+
+    public override IEnumerator PlayExitDirection()
+    {
+        yield break;
+    }
+}

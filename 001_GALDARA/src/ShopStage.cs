@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// A shop's stock for one map stage.
+/// </summary>
+[Serializable]
+public class ShopStage : StageDataBase
+{
+    public SkillData[] SellSkillDatas;
+    public ItemData[] SellItemDatas;
+}

@@ -1,0 +1,9 @@
+namespace EfficiencyAttributes
+{
+    /// <summary>
+    /// every conditional attribute should be subclassed from this class
+    /// </summary>
+    public abstract class ConditionerAttribute:EfficiencyAttribute
+    {
+    }
+}

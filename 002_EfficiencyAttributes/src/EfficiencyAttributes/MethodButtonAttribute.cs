@@ -1,0 +1,16 @@
+using System;
+
+namespace EfficiencyAttributes
+{
+    /// <summary>
+    /// A marker; it carries no data.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Field,AllowMultiple = true,Inherited = true)]
+    public class MethodButtonAttribute : MethodAttribute
+    {
+        public MethodButtonAttribute()
+        { }
+
+    }
+
+}

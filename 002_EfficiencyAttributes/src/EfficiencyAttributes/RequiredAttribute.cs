@@ -1,0 +1,14 @@
+using System;
+
+namespace EfficiencyAttributes
+{
+    /// <summary>
+    /// A marker; it applies to array elements as well.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Field,AllowMultiple = true,Inherited = true)]
+    public class RequiredAttribute : DecoratorAttribute, IArrayElementAttribute
+    {
+        public RequiredAttribute()
+        { }
+    }
+}

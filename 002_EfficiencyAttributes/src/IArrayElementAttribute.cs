@@ -1,0 +1,7 @@
+/// <summary>
+/// implemented IArrayElement will also affect array element
+/// </summary>
+public interface IArrayElementAttribute
+{
+    
+}
