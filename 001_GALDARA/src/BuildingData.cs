@@ -1,7 +1,6 @@
 using System;
 using EfficiencyAttributes;
 using UnityEngine;
-using UnityEngine.Serialization;
 using GALDARA.Jalvirio.Core;
 
 /// <summary>

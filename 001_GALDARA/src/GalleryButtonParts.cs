@@ -2,9 +2,8 @@ using System.Collections;
 using GALDARA.Jalvirio.Core;
 using UnityEngine;
 
-using GameSetting.Scene;
-using GameSetting.Sound;
-using MEC;
+using static GameSetting.Scene;
+using static GameSetting.Sound;
 
 /// <summary>
 /// The gallery button is hidden at setup and its click does nothing.

@@ -1,5 +1,4 @@
 using System;
-using MemoryPack;
 using GALDARA.Jalvirio.Core;
 using UnityEngine;
 

@@ -165,6 +165,14 @@ public static class GameSetting
         }
 
         /// <summary>
+        /// Snapshots of the Sound/Main mixer, found by these names; the values must run 0..n-1.
+        /// </summary>
+        public enum SnapShot
+        {
+            Default,
+        }
+
+        /// <summary>
         /// Also caps how many sounds can play at once.
         /// </summary>
         public const int AudioPoolCount = 30; // 音源オブジェクトの生成数。同時再生音源数になるのでこれを増やすとメモリを消費する

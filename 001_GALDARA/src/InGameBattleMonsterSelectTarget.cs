@@ -1,5 +1,4 @@
 using GALDARA.Jalvirio.Core;
-using GALDARA.Jalvirio.Core.UiBase;
 using UnityEngine;
 using UnityEngine.UI;
 

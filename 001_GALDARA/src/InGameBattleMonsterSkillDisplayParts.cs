@@ -1,6 +1,5 @@
 using System.Collections;
 using GALDARA.Jalvirio.Core;
-using GALDARA.Jalvirio.Core.UiBase;
 using UnityEngine;
 using UnityEngine.UI;
 

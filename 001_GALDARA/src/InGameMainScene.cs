@@ -2,7 +2,7 @@ using System.Collections;
 using DG.Tweening;
 using GALDARA.Jalvirio.Core;
 using UnityEngine;
-using GameSetting.Sound;
+using static GameSetting.Sound;
 
 public class InGameMainScene : GameMainSceneBase
 {

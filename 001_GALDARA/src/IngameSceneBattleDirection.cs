@@ -2,7 +2,7 @@ using UnityEngine;
 using GALDARA.Jalvirio.Core;
 using System.Collections;
 using System;
-using GameSetting.Sound;
+using static GameSetting.Sound;
 using System.Linq;
 
 /// <summary>

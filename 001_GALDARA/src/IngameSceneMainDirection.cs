@@ -1,6 +1,6 @@
 using GALDARA.Jalvirio.Core;
 using System.Collections;
-using GameSetting.Scene;
+using static GameSetting.Scene;
 using UnityEngine;
 
 /// <summary>

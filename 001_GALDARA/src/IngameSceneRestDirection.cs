@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System;
 using GALDARA.Jalvirio.Core;
-using GameSetting.Sound;
+using static GameSetting.Sound;
 
 /// <summary>
 /// Rest stage scene; currently it only shows the background.

@@ -1,7 +1,7 @@
 using System;
 using EfficiencyAttributes;
 using UnityEngine;
-using GameSetting.Scene;
+using static GameSetting.Scene;
 using UnityEngine.UI;
 using GALDARA.Jalvirio.Core;
 

@@ -1,4 +1,3 @@
-using MemoryPack;
 using GALDARA.Jalvirio.Core;
 using UnityEngine;
 

@@ -1,6 +1,6 @@
 using System.Collections;
-using GameSetting;
-using GameSetting.Sound;
+using static GameSetting;
+using static GameSetting.Sound;
 using GALDARA.Jalvirio.Core;
 
 /// <summary>

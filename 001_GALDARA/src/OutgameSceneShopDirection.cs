@@ -3,7 +3,6 @@ using System.Collections;
 using DG.Tweening;
 using GALDARA.Jalvirio.Core;
 using UnityEngine;
-using UnityEngine.Rendering;
 
 /// <summary>
 /// Shop direction that walks the player in, then starts the shop talk.

@@ -2,7 +2,6 @@ using DG.Tweening;
 using System;
 using System.Collections;
 using GALDARA.Jalvirio.Core;
-using GALDARA.Jalvirio.Core.Extensions;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using EfficiencyAttributes;
-using MemoryPack;
 using GALDARA.Jalvirio.Core;
 using UnityEngine;
 

@@ -5,7 +5,6 @@ using DG.Tweening;
 using EfficiencyAttributes;
 using GALDARA.Jalvirio.Core;
 using TMPro;
-using Unity.VisualScripting;
 using UnityEngine;
 
 /// <summary>

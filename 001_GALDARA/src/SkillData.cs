@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using GALDARA.Jalvirio.Core;
-using GALDARA.Jalvirio.Core.Extensions;
 using UnityEngine;
 
 [Serializable]

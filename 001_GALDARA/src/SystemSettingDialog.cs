@@ -1,7 +1,6 @@
 using EfficiencyAttributes;
-using GameSetting.Display;
-using GameSetting.Message;
-using TableElements;
+using static GameSetting.Display;
+using static GameSetting.Message;
 using GALDARA.Jalvirio.Core;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-using GameSetting.Scene;
+using static GameSetting.Scene;
 using System.Collections;
 using GALDARA.Jalvirio.Core;
 using UnityEngine;

@@ -3,15 +3,15 @@ using System;
 namespace EfficiencyAttributes
 {
     /// <summary>
-    /// PreviewSize is never assigned, so it stays 0.
+    /// PreviewSize is the size given to the constructor.
     /// </summary>
     [AttributeUsage(AttributeTargets.Field,AllowMultiple = true,Inherited = true)]
     public class AssetPreviewAttribute:RewriteAttribute,IArrayElementAttribute
     {
         public float PreviewSize { get; private set; }
-        public AssetPreviewAttribute()
+        public AssetPreviewAttribute(float previewSize)
         {
-
+            PreviewSize = previewSize;
         }
     }
 }

@@ -27,4 +27,12 @@ namespace EfficiencyAttributes
             this.checkFailedMessage = checkFailedMessage;
         }
     }
+
+    /// <summary>
+    /// How a failed check is reported.
+    /// </summary>
+    public enum PresentationType
+    {
+        Error,
+    }
 }

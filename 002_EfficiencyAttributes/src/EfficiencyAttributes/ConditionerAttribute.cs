@@ -6,4 +6,13 @@ namespace EfficiencyAttributes
     public abstract class ConditionerAttribute:EfficiencyAttribute
     {
     }
+
+    /// <summary>
+    /// How a conditional attribute compares the checked member with its value.
+    /// </summary>
+    public enum ConditionerCompareType
+    {
+        Equal,
+        Different,
+    }
 }

@@ -3,12 +3,12 @@ using System;
 namespace EfficiencyAttributes
 {
     /// <summary>
-    /// A marker; it carries no data.
+    /// A marker; it carries no data, and the label is not stored.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Field,AllowMultiple = true,Inherited = true)]
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Method,AllowMultiple = true,Inherited = true)]
     public class MethodButtonAttribute : MethodAttribute
     {
-        public MethodButtonAttribute()
+        public MethodButtonAttribute(string label = "")
         { }
 
     }

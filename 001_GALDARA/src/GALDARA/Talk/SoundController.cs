@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using GameSetting.Sound;
+using static GameSetting.Sound;
 using UnityEngine;
 
 namespace GALDARA.Talk

@@ -12,6 +12,17 @@ namespace DG.Tweening
     {
         #region Tweeners
 
+        #region CanvasGroup
+
+        /// <summary>Tweens a CanvasGroup's alpha to the given value, 
+        /// also setting the CanvasGroup as the tween's target</summary>
+        /// <param name="endValue">The end value to reach</param><param name="duration">The duration of the tween</param>
+        public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
+        {
+            return DOTween.To(() => target.alpha, x => target.alpha = x, endValue, duration).SetTarget(target);
+        }
+        #endregion
+
         #region Image
 
         /// <summary>Tweens an Image's color to the given value, 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GALDARA.Jalvirio.Utility;
 using GALDARA.Jalvirio.Core;
 
 namespace GALDARA.Jalvirio.Core

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using EfficiencyAttributes;
-using GameSetting.Sound;
+using static GameSetting.Sound;
 using DG.Tweening;
 
 namespace GALDARA.Jalvirio.Core

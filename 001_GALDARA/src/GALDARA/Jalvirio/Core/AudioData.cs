@@ -1,5 +1,5 @@
 using UnityEngine;
-using GameSetting.Sound;
+using static GameSetting.Sound;
 
 namespace GALDARA.Jalvirio.Core
 {

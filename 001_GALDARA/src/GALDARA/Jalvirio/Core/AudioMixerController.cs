@@ -3,8 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Audio;
-using GameSetting;
-using GameSetting.Sound;
+using static GameSetting;
+using static GameSetting.Sound;
 
 namespace GALDARA.Jalvirio.Core
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using GameSetting.Sound;
+using static GameSetting.Sound;
 
 namespace GALDARA.Jalvirio.Core
 {

@@ -1,8 +1,4 @@
 using System.Collections;
-using GALDARA.Jalvirio.Desktop;
-using GALDARA.Jalvirio.Desktop.DTO.Scene;
-using GALDARA.Jalvirio.Desktop.Sprite;
-using GALDARA.Jalvirio.Defines;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-using GameSetting.Scene;
+using static GameSetting.Scene;
 
 namespace GALDARA.Jalvirio.Core
 {

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using GameSetting.Sound;
+using static GameSetting.Sound;
 
 namespace GALDARA.Jalvirio.Core
 {
@@ -113,7 +113,7 @@ namespace GALDARA.Jalvirio.Core
 		}
 
 		public AudioSource PlaySE(Audio_ID audioId, float originVolume = 1f, float pitch = 1f, bool loop = false, bool environmental = false) {
-			if (this.loadedSeDic == null || audioId == Audio_ID.NONE) {
+			if (this.loadedSeDic == null || audioId == Audio_ID.None) {
 				return null;
 			}
 
@@ -150,7 +150,7 @@ namespace GALDARA.Jalvirio.Core
 			var controller = this.audioMixerController.Bgm1MixerGroupController;
 
 			// The loading callback below still runs for NONE.
-			if (bgmId == BGM_ID.NONE) {
+			if (bgmId == BGM_ID.None) {
 				controller.StopBgm(1f);
 			}
 
@@ -184,7 +184,7 @@ namespace GALDARA.Jalvirio.Core
 
         // SE使用區
         public void LoadSE(Audio_ID audioId, Action onComplete = null) {
-            if (audioId == Audio_ID.NONE) {
+            if (audioId == Audio_ID.None) {
                 DelegateExtensionMethod.InvokeIfNotNull(onComplete);
                 return;
             }

@@ -1,6 +1,5 @@
 using UnityEngine;
-using GameSetting.Map;
-using GameSetting.Scene;
+using static GameSetting.Scene;
 
 namespace GALDARA.Jalvirio.Core
 {

@@ -95,11 +95,11 @@ namespace GALDARA.Jalvirio.Core
 						case StageDataBase.StageType.MonsterNormal:
 						case StageDataBase.StageType.MonsterElite:
 						case StageDataBase.StageType.MonsterBoss:
-							return JsonUtility.FromJson(JsonStageData, typeof(GALDARA.Jalvirio.Core.MonsterStage)) as GALDARA.Jalvirio.Core.MonsterStage;
+							return JsonUtility.FromJson(JsonStageData, typeof(MonsterStage)) as MonsterStage;
 						case StageDataBase.StageType.Shop:
-							return JsonUtility.FromJson(JsonStageData, typeof(GALDARA.Jalvirio.Core.ShopStage)) as GALDARA.Jalvirio.Core.ShopStage;
+							return JsonUtility.FromJson(JsonStageData, typeof(ShopStage)) as ShopStage;
 						case StageDataBase.StageType.Rest:
-							return JsonUtility.FromJson(JsonStageData, typeof(GALDARA.Jalvirio.Core.RestStage)) as GALDARA.Jalvirio.Core.RestStage;
+							return JsonUtility.FromJson(JsonStageData, typeof(RestStage)) as RestStage;
 						default: return null;
 					}
 				}

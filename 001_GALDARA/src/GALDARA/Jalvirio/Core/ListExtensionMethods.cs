@@ -33,7 +33,7 @@ namespace GALDARA.Jalvirio.Core
         /// in random order. Except also drops repeated values, so the pool can shrink by more than
         /// exclude's size.
         /// </summary>
-        public static List<T> Random<T>(this List<T> self, int needCount, T[] exclude = null)
+        public static List<T> Random<T>(this List<T> self, int needCount = 1, T[] exclude = null)
         {
             var temp = self.ToList();
 
@@ -68,7 +68,7 @@ namespace GALDARA.Jalvirio.Core
             return result;
         }
 
-        public static List<T> Random<T>(this T[] self, int needCount, T[] exclude = null)
+        public static List<T> Random<T>(this T[] self, int needCount = 1, T[] exclude = null)
         {
             return Random(self.ToList(), needCount, exclude);
         }

@@ -202,7 +202,7 @@ namespace GALDARA.Jalvirio.Core
 			Save();
 		}
 
-		public void FailToClearIngameData(bool penaltyCoin)
+		public void FailToClearIngameData(bool penaltyCoin = true)
 		{
 			this.CurrentChapterFaildCount++;
 			if (penaltyCoin)

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using System;
 using System.Collections.Generic;
-using GameSetting;
+using static GameSetting;
 
 namespace GALDARA.Jalvirio.Core
 {
@@ -69,7 +69,7 @@ namespace GALDARA.Jalvirio.Core
 			return	(!saveDataString.ContainsKey(keystr)) ? (saveDataString[keystr] = CryptoPrefs.GetString(keystr, defaultValue)) : (saveDataString[keystr]);
 		}
 
-		public static bool IsSavedData<T>(SaveData.SaveDataType key, string key2)
+		public static bool IsSavedData<T>(SaveData.SaveDataType key, string key2 = null)
 		{
 			var data = GetString(key, key2);
 			if (string.IsNullOrEmpty(data))

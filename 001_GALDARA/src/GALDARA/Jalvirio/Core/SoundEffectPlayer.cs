@@ -1,4 +1,4 @@
-using GameSetting.Sound;
+using static GameSetting.Sound;
 using UnityEngine;
 
 namespace GALDARA.Jalvirio.Core

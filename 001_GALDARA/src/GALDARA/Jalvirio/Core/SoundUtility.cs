@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
-using GameSetting.Sound;
-using GameSetting;
+using static GameSetting.Sound;
+using static GameSetting;
 
 namespace GALDARA.Jalvirio.Core
 {
@@ -42,7 +42,7 @@ namespace GALDARA.Jalvirio.Core
         {
             // NONE means no BGM, so this returns without loading anything and without calling
             // onLoaded.
-            if (audioId == BGM_ID.NONE) { return; }
+            if (audioId == BGM_ID.None) { return; }
             var audioDataPath = string.Format("Sound/BGM/AudioData/{0}", audioId.ToString());
             if (!GameResourceManager.IsValid) { return; }
             GameResourceManager.I.LoadScriptableObjectData(audioDataPath, (BgmData audioData) =>

@@ -12,6 +12,14 @@ namespace GALDARA.Jalvirio.Core
     /// </summary>
     public class UiEventNotificationCenter : IDisposable
     {
+        /// <summary>
+        /// Event names sent from the core data classes.
+        /// </summary>
+        public static class EventName
+        {
+            public const string CharaHpChangedEvent = "CharaHpChangedEvent";
+        }
+
         public delegate void OnNotification(UiEventNotification notification);
         private Dictionary<string, OnNotification> eventListenerDic;
         private static UiEventNotificationCenter instance;
@@ -118,6 +126,16 @@ namespace GALDARA.Jalvirio.Core
                 waitEventDispatchDic.Remove(eventKey);
             }
         }
+        /// <summary>
+        /// Loose arguments, e.g. Dispatch(key, damage, type, target), are sent as the args array.
+        /// </summary>
+        public void Dispatch(string eventKey, params object[] args) => Dispatch(eventKey, args, actionWithParamArray: null);
+
+        /// <summary>
+        /// Lambdas passed after the args array are sent as the action array.
+        /// </summary>
+        public void Dispatch(string eventKey, object[] args, params Action[] actionArray) => Dispatch(eventKey, args, actionArray, actionWithParamArray: null);
+
         public void Dispose()
         {
             // Pending waiters are not cleared, but dropping the instance leaves them with no hub

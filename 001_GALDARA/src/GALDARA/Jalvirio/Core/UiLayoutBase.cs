@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using GameSetting.Sound;
+using static GameSetting.Sound;
 
 namespace GALDARA.Jalvirio.Core
 {

@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using GameSetting.Sound;
+using static GameSetting.Sound;
 using UnityEngine;
 
 namespace GALDARA.Jalvirio.Core

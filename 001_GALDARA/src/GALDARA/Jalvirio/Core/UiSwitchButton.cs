@@ -1,4 +1,3 @@
-using GALDARA.Jalvirio.Utility;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;

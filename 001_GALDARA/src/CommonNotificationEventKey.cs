@@ -1,0 +1,6 @@
+/// <summary>
+/// Base of the per-scene event key sets; it holds no keys of its own yet.
+/// </summary>
+public class CommonNotificationEventKey
+{
+}
