@@ -1,10 +1,11 @@
 // Scene builders: what Unity would load from the game's scene files, as compact tables over the generic filler.
+using System.Collections.Generic;
 using GALDARA.Jalvirio.Core;
 using UnityEngine.SceneManagement;
 
 namespace Host
 {
-    public static class Scenes
+    public static partial class Scenes
     {
         public static void Register()
         {
@@ -12,6 +13,22 @@ namespace Host
             SceneManager.SetBuilder("Talk", _ => { });
             SceneManager.SetBuilder("Debug", _ => { });
             SceneManager.SetBuilder("Title", _ => Filler.Root<TitleScene>(Title));
+            RegisterTalk();
+            RegisterTown();
+            RegisterRun();
+        }
+
+        static partial void RegisterTalk();
+        static partial void RegisterTown();
+        static partial void RegisterRun();
+
+        /// <summary>One table from several, for a scene whose parts come with several issues.</summary>
+        private static SceneTable Merge(params SceneTable[] tables)
+        {
+            var merged = new SceneTable();
+            foreach (var table in tables)
+                foreach (KeyValuePair<string, object> entry in table) merged[entry.Key] = entry.Value;
+            return merged;
         }
 
         private static readonly SceneTable Common = new SceneTable

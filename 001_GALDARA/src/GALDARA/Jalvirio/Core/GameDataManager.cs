@@ -7,7 +7,7 @@ namespace GALDARA.Jalvirio.Core
     /// The game's data manager: save data from the base class, master data looked up by ID through
     /// BaseData, and the stage pool of the current run.
     /// </summary>
-    public class GameDataManager : GameDataManagerBase
+    public partial class GameDataManager : GameDataManagerBase
     {
         public new static GameDataManager I => GameDataManagerBase.I as GameDataManager;
 
