@@ -11,8 +11,12 @@ namespace Host
 {
     /// <summary>
     /// One scene's table: "Class.field" or "Class.field.EnumMember" gives the component class for a slot
-    /// (where it is not the class named after the enum member) or the serialized value to set;
-    /// "Class:label" gives the message key of a text label added to that class's object.
+    /// (where it is not the class named after the enum member), the serialized value to set, or for a plain
+    /// array the number of elements to create;
+    /// "Class:label" gives the message key of a text label added to that class's object; "Class:child" a component
+    /// class for a child object that the code finds by GetComponentInChildren (the label then goes under it);
+    /// "Class.field:parent" the name of an object put between the class's object and the field's, for code that
+    /// reaches the field's parent.
     /// </summary>
     public sealed class SceneTable : Dictionary<string, object>
     {
@@ -52,26 +56,30 @@ namespace Host
                 if (c.GetComponent<Canvas>() == null) c.gameObject.AddComponent<Canvas>();
                 if (c.GetComponent<CanvasGroup>() == null) c.gameObject.AddComponent<CanvasGroup>();
             }
+            // A button or toggle as Unity creates it: with an Image as its target graphic.
+            if (c is UnityEngine.UI.Selectable && c.GetComponent<UnityEngine.UI.Graphic>() == null) c.gameObject.AddComponent<UnityEngine.UI.Image>();
+            var labelParent = c.transform;
+            if (Lookup(type, "", ":child") is Type child) labelParent = Make(child.Name, c.transform, child, false, depth).transform;
             if (Lookup(type, "", ":label") is string key)
             {
-                var label = Make("Label", c.transform, typeof(UiAutoReplaceText), false, depth);
+                var label = Make("Label", labelParent, typeof(UiAutoReplaceText), false, depth);
                 typeof(UiAutoReplaceText).GetField("messageKeyString", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(label, key);
             }
             foreach (var f in Fields(type))
             {
                 var entry = Lookup(type, "." + f.Name, "");
-                if (entry != null && !(entry is Type))
+                if (entry != null && !(entry is Type) && !(entry is int && f.FieldType.IsArray))
                 {
                     f.SetValue(c, entry);
                     continue;
                 }
                 var value = f.GetValue(c);
                 if (value == null) f.SetValue(c, value = Empty(f.FieldType));
-                if (value is Object o && o || value is Array a && a.Length > 0 || depth > 8) continue;
+                if (value is Object o && o || value is Array a && a.Cast<object>().Any(x => x != null) || depth > 8) continue;
                 bool template = f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
                 if (f.FieldType.IsArray)
                 {
-                    var names = EnumNames(f, c);
+                    var names = EnumNames(f, c) ?? Numbered(f.Name, entry as int? ?? ((Array)value).Length);
                     if (names == null) continue;
                     var element = f.FieldType.GetElementType();
                     var array = Array.CreateInstance(element, names.Length);
@@ -94,7 +102,10 @@ namespace Host
                     if (f.Name.IndexOf("cache", StringComparison.OrdinalIgnoreCase) >= 0 && slot != typeof(GameObject))
                         f.SetValue(c, c.GetComponent(slot) ?? c.gameObject.AddComponent(slot));
                     else
-                        f.SetValue(c, Ref(Make(f.Name, c.transform, slot, template, depth + 1), f.FieldType));
+                    {
+                        var parent = Lookup(type, "." + f.Name, ":parent") is string holder ? Make(holder, c.transform, typeof(GameObject), false, depth) as Transform : c.transform;
+                        f.SetValue(c, Ref(Make(f.Name, parent, slot, template, depth + 1), f.FieldType));
+                    }
                 }
             }
         }
@@ -104,7 +115,7 @@ namespace Host
         {
             if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
             if (t == typeof(string)) return "";
-            if (IsObject(t) || typeof(Object).IsAssignableFrom(t) || t.IsAbstract || t.IsInterface || !(t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) || t.IsSerializable)
+            if (IsObject(t) || typeof(Object).IsAssignableFrom(t) || typeof(Delegate).IsAssignableFrom(t) || t.IsAbstract || t.IsInterface || !(t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) || t.IsSerializable)
                 || t.Assembly == typeof(object).Assembly && !t.IsGenericType) return null;
             return Activator.CreateInstance(t, true);
         }
@@ -133,6 +144,9 @@ namespace Host
 
         private static Type Find(string name, Type baseType) =>
             GameAssembly.GetTypes().FirstOrDefault(t => t.Name == name && !t.IsAbstract && baseType.IsAssignableFrom(t));
+
+        /// <summary>Names for a plain array's elements: its length comes from the table (an int) or from the field's initializer.</summary>
+        private static string[] Numbered(string name, int count) => count == 0 ? null : Enumerable.Range(0, count).Select(i => name + i).ToArray();
 
         /// <summary>The enum that an [EnumArray] field is indexed by: given as a type, or as the name of a member returning it.</summary>
         private static string[] EnumNames(FieldInfo f, Component c)

@@ -27,6 +27,9 @@ namespace Host
             Application.quitting -= OnQuit;
             Application.quitting += OnQuit;
             PlayerPrefs.Folder = saveFolder;
+            // A boot is a new process: the game's static save cache starts empty, as it would.
+            foreach (var cache in typeof(SaveDataUtility).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+                (cache.GetValue(null) as System.Collections.IDictionary)?.Clear();
             Resources.RootFolder = Resources.RootFolder;
             Scenes.Register();
             SceneManager.LoadScene("Common");
@@ -37,7 +40,8 @@ namespace Host
 
         public static void Wait(float seconds) => Engine.Run(seconds);
 
-        /// <summary>Clicks a part slot of the current layout by its enum name, or a public handler of an open dialog or part.</summary>
+        /// <summary>Clicks a part slot of the current layout by its enum name, or a public handler of an open dialog or part
+        /// (OBJECT/HANDLER picks the one on the object of that name or showing that text, e.g. skillDataButton0/OnClick, Battle/OnClickButton).</summary>
         public static string Click(string name, string argument = null)
         {
             var input = GameInputManager.I;
@@ -47,6 +51,8 @@ namespace Host
             if (layout != null && argument == null && Enum.GetNames(layout.UiPartsEnumType).Contains(name))
             {
                 var index = (int)Enum.Parse(layout.UiPartsEnumType, name);
+                var button = ((RectTransform[])typeof(UiLayoutBase).GetField("uiPartsRoot", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(layout))[index]?.GetComponentInChildren<Button>();
+                if (button != null && !button.interactable) return "refused: the button is not interactable";
                 var onClick = layout.GetType().GetMethod("OnClick", new[] { typeof(int) });
                 if (onClick != null) onClick.Invoke(layout, new object[] { index });
                 else layout.GetType().GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(string) }, null)
@@ -54,8 +60,12 @@ namespace Host
                 Engine.Run(SettleSeconds);
                 return null;
             }
+            var slash = name.IndexOf('/');
+            var objectName = slash > 0 ? name.Substring(0, slash) : null;
+            name = name.Substring(slash + 1);
             foreach (var target in Clickables())
             {
+                if (objectName != null && target.gameObject.name != objectName && !target.GetComponentsInChildren<Text>().Any(t => t.text == objectName)) continue;
                 var method = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
                     .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == (argument == null ? 0 : 1) && m.DeclaringType.Assembly == typeof(GameGlobalManagerBase).Assembly);
                 if (method == null) continue;
@@ -111,7 +121,7 @@ namespace Host
             return true;
         }
 
-        /// <summary>The screen as text: scene, layout, dialogs, visible texts, toggles and sliders, BGM and window.</summary>
+        /// <summary>The screen as text: scene, layout, dialogs, visible texts, toggles and sliders, pictures (by their sprite's name), BGM and window.</summary>
         public static string Screen()
         {
             var sb = new StringBuilder();
@@ -130,6 +140,9 @@ namespace Host
                     if (!string.IsNullOrEmpty(text.text)) sb.AppendLine($"  {Path(go)}: {text.text}");
                 foreach (var toggle in go.GetComponents<Toggle>()) sb.AppendLine($"  {Path(go)}: [{(toggle.isOn ? "x" : " ")}]");
                 foreach (var slider in go.GetComponents<Slider>()) sb.AppendLine($"  {Path(go)}: {slider.value.ToString("0.##", CultureInfo.InvariantCulture)}");
+                foreach (var button in go.GetComponents<Button>()) if (!button.interactable) sb.AppendLine($"  {Path(go)}: (disabled)");
+                foreach (var image in go.GetComponents<Image>()) if (image.sprite) sb.AppendLine($"  {Path(go)}: <{image.sprite.name}>");
+                foreach (var sprite in go.GetComponents<SpriteRenderer>()) if (sprite.sprite) sb.AppendLine($"  {Path(go)}: <{sprite.sprite.name}>");
             }
             var bgm = AllObjects().SelectMany(g => g.GetComponents<AudioSource>()).Where(a => a.isPlaying && a.loop && a.clip).Select(a => a.clip.name).ToList();
             sb.AppendLine($"bgm: {(bgm.Count > 0 ? string.Join(", ", bgm) : "-")}");

@@ -46,6 +46,8 @@ namespace Host
             ["GalleryButtonParts:label"] = "Gallery",
             ["MemoryButtonParts:label"] = "Memory",
             ["SystemSettingButtonParts:label"] = "Option",
+            ["ExitGameButtonParts:label"] = "ExitGame",
+            ["SystemSettingDialog:label"] = "Option",
         };
     }
 }

@@ -69,7 +69,7 @@ public abstract class BattleController : AnimatorGameObject
                 return true;
             }
 
-            if (buffDic[buffType].UseType == BuffData.UseType.Hold && buffDic[buffType].HoldTurn != 0)
+            if (buffDic[buffType].UseType == BuffData.UseType.TimeDown && buffDic[buffType].HoldTurn != 0)
             {
                 return true;
             }
@@ -326,12 +326,18 @@ public abstract class BattleController : AnimatorGameObject
             }
         }
 
+        // A heal or shield skill goes to its targets (a monster's chosen allies, the player itself);
+        // heal and shield that come with damage go to the user.
+        var supportTargets = skillData.DamageType == DamageType.Heal || skillData.DamageType == DamageType.Shield ? skillTargets : new BattleController[] { this };
+
         // 回復系
         SkillValueData healSkillValue = skillValueDatas.Find(t => t.Type == DamageType.Heal);
         if (healSkillValue != null) // スキルに回復が存在するなら実行
         {
-            // 自分に対して回復
-            UiEventNotificationCenter.I.Dispatch("OnSkillAttackedEvent", new object[] { healSkillValue, this, this });
+            for (int i = 0; i < supportTargets.Length; i++)
+            {
+                UiEventNotificationCenter.I.Dispatch("OnSkillAttackedEvent", new object[] { healSkillValue, this, supportTargets[i] });
+            }
         }
 
         // 守備
@@ -342,8 +348,10 @@ public abstract class BattleController : AnimatorGameObject
             int totalValue = GetTotalShield(guardSkillValue);
             guardSkillValue.TargetValue = totalValue;
 
-            // 自分に対して守備
-            UiEventNotificationCenter.I.Dispatch("OnSkillAttackedEvent", new object[] { guardSkillValue, this, this });
+            for (int i = 0; i < supportTargets.Length; i++)
+            {
+                UiEventNotificationCenter.I.Dispatch("OnSkillAttackedEvent", new object[] { guardSkillValue, this, supportTargets[i] });
+            }
         }
 
         // それ以外

@@ -193,7 +193,7 @@ public class BuffController : MonoBehaviour
     /// Returns how much of the incoming value gets past this buff. TimeDown and unknown types pass
     /// it all, Passive blocks it all, and Charge soaks up to its stored charge.
     /// </summary>
-    public int ExcuteByCharge(int excuteValue)
+    public int ExcuteByCharge(int excuteValue = 1)
     {
         var type = buffData.BuffUseType;
         switch (type)

@@ -103,7 +103,7 @@ public class InGameBattleCommandControllerPanelParts : UiPartsBase
         ResetUseCount();
         
         SetLock(false);
-        // Under BlockAttack, only skills with MotionType Dicetype_8 are blocked. Empty buttons and
+        // Under BlockAttack, only skills with MotionType Attack are blocked. Empty buttons and
         // empty skills are skipped.
         if (playerController.HasBuff(BuffData.BuffType.BlockAttack))
         {
@@ -115,7 +115,7 @@ public class InGameBattleCommandControllerPanelParts : UiPartsBase
                 if(skillDataButton[i].SkillData == null)
                     continue;
                 
-                if(skillDataButton[i].SkillData.MotionType == MotionType.Dicetype_8)
+                if(skillDataButton[i].SkillData.MotionType == SkillMotionType.Attack)
                     skillDataButton[i].SetBlock();
             }
         }
@@ -179,7 +179,7 @@ public class InGameBattleCommandControllerPanelParts : UiPartsBase
         
         titleText.ChangeTextByKey(selectedSkillData.SkillName);
         descriptionText.ChangeTextByKey(selectedSkillData.SKillDescription,selectedSkillData.BaseDamage);
-        skillRangeText.ChangeTextByKey(selectedSkillData.Range == Range.Own ? MessageType.OwnRange : MessageType.OtherRange);
+        skillRangeText.ChangeTextByKey(selectedSkillData.Range == SkillRange.One ? MessageType.Battle_Skill_Rang_One : MessageType.Battle_Skill_Rang_All);
         needCostText.text = selectedSkillData.NeedCost.ToString();
 
         // A usable count of -1 means the skill has no use limit.

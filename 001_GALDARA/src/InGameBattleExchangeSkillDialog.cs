@@ -81,8 +81,8 @@ public class InGameBattleExchangeSkillDialog : DialogBase
     {
         exchangeSkillNameText.ChangeTextByKey(exchangeSkill.SkillName);
         exchangeSkillDescriptionText.ChangeTextByKey(exchangeSkill.SKillDescription, exchangeSkill.BaseDamage);
-        // A Range of 0 means a self-targeted skill; any other value shows as a targeted skill.
-        exchangeSkillRangeText.ChangeTextByKey((int)exchangeSkill.Range == 0 ? MessageType.SkillRange_Byself : MessageType.SkillRange_Target);
+        // A Range of 0 (One) shows the single-target label; any other value shows the all label.
+        exchangeSkillRangeText.ChangeTextByKey((int)exchangeSkill.Range == 0 ? MessageType.Battle_Skill_Rang_One : MessageType.Battle_Skill_Rang_All);
 
         exchangeSkillCostText.text = exchangeSkill.NeedCost.ToString();
 
@@ -113,7 +113,7 @@ public class InGameBattleExchangeSkillDialog : DialogBase
         changeSkillButton.interactable = true;
         holdSkillNameText.ChangeTextByKey(selectSkillData.SkillName);
         holdSkillDescriptionText.ChangeTextByKey(selectSkillData.SKillDescription, selectSkillData.BaseDamage);
-        holdSkillRange.ChangeTextByKey((int)selectSkillData.Range == 0 ? MessageType.SkillRange_Byself : MessageType.SkillRange_Target);
+        holdSkillRange.ChangeTextByKey((int)selectSkillData.Range == 0 ? MessageType.Battle_Skill_Rang_One : MessageType.Battle_Skill_Rang_All);
 
         holdSkillCostText.text = selectSkillData.NeedCost.ToString();
 

@@ -74,7 +74,7 @@ public class InGameBattlePlayerBuffParts : UiPartsBase {
                 // A unit that is shown again is moved to the end, so reappearing buffs line up
                 // after the ones already visible.
                 inGameBattleBuffUnit.gameObject.SetActiveCheck(true);
-                inGameBattleBuffUnit.transform.SetSiblingIndex(this.transform.parent.childCount - 1);
+                inGameBattleBuffUnit.transform.SetSiblingIndex(this.transform.childCount - 1);
             }
 
             // Holdターン更新

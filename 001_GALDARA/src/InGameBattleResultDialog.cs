@@ -223,8 +223,8 @@ public class InGameBattleResultDialog : DialogBase {
             UiEventNotificationCenter.I.Dispatch("OnBattleEndToChangeScene");
         } else {
             GameUiManager.I.OpenCommonDialog(
-                messageTitle: MessageType.None,
-                messageBody: MessageType.RewardAllGetConfirm,
+                titleMessage: MessageType.None,
+                contentMessage: MessageType.RewardAllGetConfirm,
                 buttonType: UiCommonDialog.ButtonType.YesAndNo,
                 null,
                 result => {

@@ -12,6 +12,7 @@ public class InGameBattleShopSkillButton : SkillSwitchSelectButton
 
     public override void OnSetUp()
     {
-        this.priceText.text = this.Skill.CurrentPrice.ToString();
+        // An emptied slot (a bought skill) has no skill and shows no price.
+        this.priceText.text = this.Skill != null ? this.Skill.CurrentPrice.ToString() : string.Empty;
     }
 }

@@ -108,7 +108,7 @@ public class InGameBattleUpdateSkillDialog : DialogBase
         GameDataManager.I.TryGetPlayerSkill(skill.NextLevelSkillId, out var nextSkill);
         baseSkillNameText.ChangeTextByKey(skill.SkillName);
         baseSkillDescriptionText.ChangeTextByKey(skill.SKillDescription, skill.BaseDamage);
-        baseSkillRangeText.ChangeTextByKey((skill.Range == SkillRange.Self) ? MessageType.PublicRangeSelf : MessageType.PublicRangeEnemy);
+        baseSkillRangeText.ChangeTextByKey((skill.Range == SkillRange.One) ? MessageType.Battle_Skill_Rang_One : MessageType.Battle_Skill_Rang_All);
         baseSkillCostText.text = skill.NeedCost.ToString();
         // A UseCount of -1 means unlimited uses and is shown as ∞.
         baseSkillUseCountText.text = (skill.UseCount == -1) ? "∞" : skill.UseCount.ToString();
@@ -116,7 +116,7 @@ public class InGameBattleUpdateSkillDialog : DialogBase
 
         updatedSkillNameText.ChangeTextByKey(nextSkill.SkillName);
         updatedSkillDescriptionText.ChangeTextByKey(nextSkill.SKillDescription, nextSkill.BaseDamage);
-        updatedSkillRange.ChangeTextByKey((nextSkill.Range == SkillRange.Self) ? MessageType.PublicRangeSelf : MessageType.PublicRangeEnemy);
+        updatedSkillRange.ChangeTextByKey((nextSkill.Range == SkillRange.One) ? MessageType.Battle_Skill_Rang_One : MessageType.Battle_Skill_Rang_All);
         updatedSkillCostText.text = nextSkill.NeedCost.ToString();
         updatedSkillUseCountText.text = (nextSkill.UseCount == -1) ? "∞" : nextSkill.UseCount.ToString();
 

@@ -30,7 +30,7 @@ public class InGameRestLayout : UiLayoutBase
     
     public override int GetUiLayoutEnumIndex()
     {
-        return (int) GameSetting.Ui.LayoutUiType.InGameRestLayout;
+        return (int)InGameMainSceneUiManager.LayoutTypeEnum.Rest;
     }
 
     /// <summary>

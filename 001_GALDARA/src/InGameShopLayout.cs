@@ -25,7 +25,7 @@ public class InGameShopLayout : UiLayoutBase
     
     public override int GetUiLayoutEnumIndex()
     {
-        return (int) GameSetting.Ui.LayoutUiType.InGameShopLayout;
+        return (int)InGameMainSceneUiManager.LayoutTypeEnum.Shop;
     }
 
     /// <summary>

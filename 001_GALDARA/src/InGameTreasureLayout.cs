@@ -29,9 +29,7 @@ public class InGameTreasureLayout : UiLayoutBase
     
     public override int GetUiLayoutEnumIndex()
     {
-        // This enum member is spelled "Ingame" with a lowercase g, unlike the rest and shop
-        // members.
-        return (int) GameSetting.Ui.LayoutUiType.IngameTreasureLayout;
+        return (int)InGameMainSceneUiManager.LayoutTypeEnum.Treasure;
     }
 
     /// <summary>

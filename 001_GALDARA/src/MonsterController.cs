@@ -128,19 +128,22 @@ public class MonsterController : BattleController
             yield return PlayAttackedMotion(damage, skillValueData);
         }
 
-        // Special hits and the int.MaxValue value show no damage number.
-        if (skillValueData.Type != DamageType.Special && damage != int.MaxValue)
+        // Death hits and the int.MaxValue value show no damage number.
+        if (skillValueData.Type != DamageType.Death && damage != int.MaxValue)
         {
             UiEventNotificationCenter.I.Dispatch("DisplayDamageEvent", damage, skillValueData.Type, this);
         }
 
+        // Hits of one skill land while earlier ones still play their motion, so only the hit that
+        // takes the monster from alive to dead reports the death.
+        var wasAlive = IsAlive();
         yield return base.OnDamaged(damage, skillValueData, playAttackedMotion);
 
         UiEventNotificationCenter.I.Dispatch("OnMonsterStateUpdateEvent", this);
 
         // Death is checked only after the base has applied the damage and the state update is
         // sent.
-        if (CurrentHp == 0)
+        if (wasAlive && CurrentHp == 0)
         {
             // 사망 
             if (HasBuff(BuffData.BuffType.Boom))

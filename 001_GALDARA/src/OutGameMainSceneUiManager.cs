@@ -20,7 +20,7 @@ public class OutGameMainSceneUiManager : SceneUiManagerBase
     protected override bool isAutoDestroyOnClosed => false;
 
     protected override UiBase.UiMovementBase uiMovement =>
-        new CommonUIMovement(0.25f, openAnimation: true, closeAnimation: false);
+        new CommonUIMovement(0.25f, true, false);
 
     protected override void PrepareLayoutData(ref int layoutEnumIndex)
     {

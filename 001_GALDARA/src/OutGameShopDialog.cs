@@ -226,15 +226,14 @@ public class OutGameShopDialog : DialogBase
                 UpdateDisplay();
             });
 
-            // On a level change the pay dialog is hidden while the building background updates,
-            // and the response shows after that.
+            // On a level change the pay dialog is hidden, then the building background updates,
+            // and the response shows after that (Switch needs the pay dialog fully hidden).
             if (oldLevel != newLevel)
             {
-                payDialog.Hide();
-                StartCoroutine(UpdateShopLevel(() =>
+                payDialog.Hide(() => StartCoroutine(UpdateShopLevel(() =>
                 {
                     payDialog.Switch(responseDialog);
-                }));
+                })));
             }
             else
             {
@@ -267,18 +266,14 @@ public class OutGameShopDialog : DialogBase
         DelegateExtensionMethod.InvokeIfNotNull(onComplete);
     }
 
-    private void OnDestroy()
+    protected override void OnRelease()
     {
         // The pay dialog is created under this dialog's parent rather than as a child, so it is
-        // destroyed here explicitly.
+        // destroyed here explicitly (OnRelease runs from the base class's OnDestroy).
         if(payDialog)
         {
             Destroy(payDialog.gameObject);
         }
-    }
-    protected override void OnRelease()
-    {
-        
     }
 
     protected override void UpdateTextLanguage(MessageData newMessageData)

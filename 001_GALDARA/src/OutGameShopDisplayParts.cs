@@ -92,8 +92,9 @@ public class OutGameShopDisplayParts : UiPartsBase
         GameMainSceneBase.I.ChangeCurrentDisplay(0, 0);
     }
 
-    private void OnDestroy()
+    protected override void OnDestroy()
     {
+        base.OnDestroy();
         if(shopDialog != null)
         {
             Destroy(shopDialog.gameObject);

@@ -114,7 +114,8 @@ public class PlayerController : BattleController
 
     private void OnDestroy()
     {
-        if (GameDataManager.I.Player.IngameData == null)
+        // Saving and returning to the title drops the player data before the run scene goes.
+        if (GameDataManager.I.Player?.IngameData == null)
         {
             return;
         }

@@ -36,9 +36,16 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width = 1920, height = 1080;
-        public static bool fullScreen;
-        public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; fullScreen = fullscreen; }
+        // A standalone player keeps the last resolution in its prefs and starts with it.
+        public static int width => PlayerPrefs.GetInt("Screenmanager Resolution Width", 1920);
+        public static int height => PlayerPrefs.GetInt("Screenmanager Resolution Height", 1080);
+        public static bool fullScreen => PlayerPrefs.GetInt("Screenmanager Fullscreen mode", 0) != 0;
+        public static void SetResolution(int width, int height, bool fullscreen)
+        {
+            PlayerPrefs.SetInt("Screenmanager Resolution Width", width);
+            PlayerPrefs.SetInt("Screenmanager Resolution Height", height);
+            PlayerPrefs.SetInt("Screenmanager Fullscreen mode", fullscreen ? 1 : 0);
+        }
     }
 
     public enum KeyCode { LeftControl, RightControl }

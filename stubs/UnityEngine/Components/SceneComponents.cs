@@ -1,8 +1,21 @@
-// Stand-in for UnityEngine's Camera, Canvas, CanvasGroup, SpriteRenderer, ParticleSystem and Rigidbody: plain state (nothing is rendered or simulated).
+// Stand-in for UnityEngine's Camera, RectTransformUtility, Canvas, CanvasGroup, SpriteRenderer, ParticleSystem and Rigidbody: plain state (nothing is rendered or simulated).
 namespace UnityEngine
 {
     public class Camera : Behaviour
     {
+    }
+
+    public static class RectTransformUtility
+    {
+        /// <summary>No projection here: the world position is the screen position.</summary>
+        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) => worldPoint;
+
+        /// <summary>The screen point relative to the rectangle's position.</summary>
+        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+        {
+            localPoint = screenPoint - (Vector2)rect.position;
+            return true;
+        }
     }
 
     public class Canvas : Behaviour

@@ -60,13 +60,14 @@ namespace GALDARA.Talk
             {
                 return;
             }
-            // Loads the clip on first use, then plays it as a voice.
+            // Loads the clip on first use and plays it as a voice once loaded.
             if (GALDARA.Jalvirio.Core.GameSoundManager.IsValid && System.Enum.TryParse(command.args[0] as string, out Audio_ID id))
             {
                 if (loadedAudioSet.Contains(id) == false)
                 {
                     loadedAudioSet.Add(id);
-                    GALDARA.Jalvirio.Core.GameSoundManager.I.LoadSE(id);
+                    GALDARA.Jalvirio.Core.GameSoundManager.I.LoadSE(id, () => GALDARA.Jalvirio.Core.GameSoundManager.I.PlayVoice(id));
+                    return;
                 }
                 GALDARA.Jalvirio.Core.GameSoundManager.I.PlayVoice(id);
             }

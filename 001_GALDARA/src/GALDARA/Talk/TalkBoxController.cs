@@ -526,12 +526,15 @@ namespace GALDARA.Talk
             gameObject.SetActiveCheck(true);
         }
         /// <summary>
-        /// Stops typing and auto coroutines before the texts are cleared.
+        /// Stops typing and auto coroutines before the texts are cleared, and forgets them so the
+        /// next page starts them again.
         /// </summary>
         void Close()
         {
             gameObject.SetActiveCheck(false);
             StopAllCoroutines();
+            showContentCoroutine = null;
+            autoModeCoroutine = null;
             ResetBox();
         }
         void Show()

@@ -311,7 +311,7 @@ namespace GALDARA.Jalvirio.Core
 			{
 				// The waits read the UI state from the static scene accessor, so a main scene UI
 				// must exist during a change.
-				return GameMainSceneBase.UI.CurrentState == UiBase.UiState.Closed;
+				return GameMainSceneBase.UI.CurrentState == UiBase.UiState.Hidden;
 			});
             // UiManager表示処理待機.
 			var waitUiShowOver = new WaitUntil( () =>

@@ -82,7 +82,7 @@ namespace GALDARA.Jalvirio.Core
             partsCustomEventDatas = null;
         }
 
-        void OnDestroy()
+        protected virtual void OnDestroy()
         {
             if (GameUiManager.IsValid) { GameUiManager.I.RemoveLanguageChangedCallBack(UpdateTextLanguage); }
 
