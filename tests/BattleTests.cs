@@ -132,6 +132,19 @@ namespace Tests
         }
 
         [Fact]
+        public void HeldItemsActAtTheBattlesStartAndEachTurnsStart()
+        {
+            StartRun(new int[0]);
+            Run.CharaData.GetItem(7);
+            Run.CharaData.GetItem(8);
+            Assert.Null(GameHost.Click("Battle/OnClickButton"));
+            GameHost.Wait(5);
+            Assert.All(Monsters, t => Assert.Equal(t.MaxHp - 5, t.CurrentHp));
+            Assert.Contains("IngamePlayerHpDisplayParts/shieldText: 3", GameHost.Screen());
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
         public void EndingTheTurnLetsEachMonsterUseItsShownSkill()
         {
             EnterBattle();
