@@ -47,9 +47,11 @@ namespace Host
             var input = GameInputManager.I;
             if (input != null && (input.IsBlocking(InputBlockType.Ui) || input.IsBlocking(InputBlockType.Pointer)))
                 return "refused: input is blocked";
+            var front = Front();
             var layout = CurrentLayout();
             if (layout != null && argument == null && Enum.GetNames(layout.UiPartsEnumType).Contains(name))
             {
+                if (front != null) return $"refused: {front.GetType().Name} is in front";
                 var index = (int)Enum.Parse(layout.UiPartsEnumType, name);
                 var button = ((RectTransform[])typeof(UiLayoutBase).GetField("uiPartsRoot", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(layout))[index]?.GetComponentInChildren<Button>();
                 if (button != null && !button.interactable) return "refused: the button is not interactable";
@@ -65,6 +67,7 @@ namespace Host
             name = name.Substring(slash + 1);
             foreach (var target in Clickables())
             {
+                if (front != null && !target.transform.IsChildOf(front.transform)) continue;
                 if (objectName != null && target.gameObject.name != objectName && !target.GetComponentsInChildren<Text>().Any(t => t.text == objectName)) continue;
                 var method = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
                     .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == (argument == null ? 0 : 1) && m.DeclaringType.Assembly == typeof(GameGlobalManagerBase).Assembly);
@@ -75,6 +78,18 @@ namespace Host
                 return null;
             }
             return $"nothing to click: {name}";
+        }
+
+        public static bool TalkInFront => Front() is GALDARA.Talk.TalkSystem;
+
+        /// <summary>What takes the clicks, as Unity's raycast would: the focused or newest open dialog, else the talk while its box or cut-in shows.</summary>
+        private static Component Front()
+        {
+            var shown = AllObjects().Where(Visible).SelectMany(g => g.GetComponents<MonoBehaviour>()).ToList();
+            var focused = GameUiManager.I?.FocusedDialog;
+            if (focused && Visible(focused.gameObject)) return focused;
+            return (Component)shown.OfType<DialogBase>().OrderByDescending(d => d.GetInstanceID()).FirstOrDefault()
+                ?? (shown.Any(c => c is GALDARA.Talk.TalkBoxController || c is GALDARA.Talk.TalkCutInController) ? GALDARA.Talk.TalkSystem.I : null);
         }
 
         private static object Convert(string text, Type type)

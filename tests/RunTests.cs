@@ -17,6 +17,7 @@ namespace Tests
         {
             Boot();
             GameHost.Click("NewGameButtonParts");
+            TapThroughTalk();
             GameHost.Wait(10);
             GameHost.Click("BattleStartButtonParts");
             GameHost.Click("EasyBattleButtonParts");

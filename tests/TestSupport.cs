@@ -17,6 +17,12 @@ namespace Tests
             return Host.GameHost.Screen();
         }
 
+        /// <summary>Taps through the talk in front, as a player would.</summary>
+        protected static void TapThroughTalk()
+        {
+            for (int i = 0; i < 30 && Host.GameHost.TalkInFront; i++) Host.GameHost.Click("OnClick");
+        }
+
         public void Dispose()
         {
             if (Directory.Exists(SaveFolder)) Directory.Delete(SaveFolder, true);

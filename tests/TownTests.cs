@@ -35,6 +35,7 @@ namespace Tests
         {
             Boot();
             GameHost.Click("NewGameButtonParts");
+            TapThroughTalk();
             var screen = GameHost.Screen();
             Assert.Contains("scene: OutGameMain", screen);
             Assert.Contains("coinDisplayText: 0", screen);
@@ -49,13 +50,17 @@ namespace Tests
         {
             Assert.Contains("Continue", BootWithSave(p => p.SetCoin(70)));
             GameHost.Click("NewGameButtonParts");
+            TapThroughTalk();
             Assert.Contains("Start a new game?", GameHost.Screen());
             GameHost.Click("OnClickNo");
             Assert.Contains("scene: Title", GameHost.Screen());
             Assert.Equal(70, PlayerData.Load(0).Coin);
 
             GameHost.Click("NewGameButtonParts");
+
+            TapThroughTalk();
             GameHost.Click("OnClickYes");
+            TapThroughTalk();
             Assert.Contains("coinDisplayText: 0", GameHost.Screen());
             Assert.Equal(0, PlayerData.Load(0).Coin);
             Assert.Empty(Engine.Exceptions);
@@ -67,6 +72,7 @@ namespace Tests
             // The street talk already read, so the town's own BGM keeps playing.
             BootWithSave(p => { p.SetCoin(70); p.SetTalkIsRead("Talk_Street_01"); });
             GameHost.Click("ContinueGameButtonParts");
+            TapThroughTalk();
             var screen = GameHost.Screen();
             Assert.Contains("scene: OutGameMain", screen);
             Assert.Contains("coinDisplayText: 70", screen);
@@ -74,6 +80,7 @@ namespace Tests
 
             BootWithSave(p => p.CreateIngameData(MapDifficulty.Easy));
             GameHost.Click("ContinueGameButtonParts");
+            TapThroughTalk();
             Assert.Contains("scene: InGameMain", GameHost.Screen());
             Assert.Empty(Engine.Exceptions);
         }
@@ -83,6 +90,7 @@ namespace Tests
         {
             Boot();
             GameHost.Click("NewGameButtonParts");
+            TapThroughTalk();
             GameHost.Click("BattleStartButtonParts");
             Assert.Contains("layout: DifficutySelect", GameHost.Screen());
             var buttons = Find<GotoDungeonDifficutyParts>().ToDictionary(p => p.name, p => p.GetComponent<Button>().interactable);
@@ -104,6 +112,7 @@ namespace Tests
         {
             BootWithSave(p => { p.CreateIngameData(MapDifficulty.Easy); p.ClearStageApplyIngameData(); });
             GameHost.Click("ContinueGameButtonParts");
+            TapThroughTalk();
             GameHost.Click("BattleStartButtonParts");
             var screen = GameHost.Screen();
             Assert.Contains("layout: Home", screen);
@@ -116,10 +125,12 @@ namespace Tests
         {
             BootWithSave(p => { p.CreateIngameData(MapDifficulty.Easy); p.ClearStageApplyIngameData(); });
             GameHost.Click("ContinueGameButtonParts");
+            TapThroughTalk();
             Assert.Contains("titleText: Chapter 1", GameHost.Screen());
 
             BootWithSave(p => { p.CreateIngameData(MapDifficulty.Easy); p.ClearStageApplyIngameData(); p.AddBuildingProgress(BuildingType.RestRoom, 100); });
             GameHost.Click("ContinueGameButtonParts");
+            TapThroughTalk();
             var screen = GameHost.Screen();
             Assert.Contains("locationDisplayText: Chapter 2", screen);
             Assert.DoesNotContain("titleText", screen);
@@ -134,6 +145,7 @@ namespace Tests
         {
             Boot();
             GameHost.Click("NewGameButtonParts");
+            TapThroughTalk();
             var data = GameDataManager.I;
             var cases = new[] { (0, 0, 0), (99, 0, 99), (100, 1, 0), (350, 2, 50), (600, 3, 0), (700, 3, 100) };
             foreach (var (paid, level, progress) in cases)
@@ -153,6 +165,7 @@ namespace Tests
         {
             BootWithSave(p => p.SetCoin(150));
             GameHost.Click("ContinueGameButtonParts");
+            TapThroughTalk();
             // The shop button is locked (ProductVersionOpenIn); enter the shop display directly.
             GameHost.Click("OpenRestButtonParts");
             Assert.Contains("Available in the full version.", GameHost.Screen());
@@ -180,6 +193,7 @@ namespace Tests
             Assert.Contains("progressText: 0 / 200", screen);
             Assert.Equal((50, 100), (PlayerData.Load(0).Coin, PlayerData.Load(0).GetBuildingProgress(BuildingType.RestRoom)));
 
+            GameHost.Click("OnClickNo");
             GameHost.Click("OnClickBack");
             Assert.Contains("layout: Home", GameHost.Screen());
             EnterShop(BuildingType.RestRoom);

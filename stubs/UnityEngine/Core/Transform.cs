@@ -75,6 +75,13 @@ namespace UnityEngine
             foreach (var child in go.transform.children) SetScene(child.gameObject, scene);
         }
 
+        public bool IsChildOf(Transform parent)
+        {
+            for (var t = this; t != null; t = t.m_Parent)
+                if (t == parent) return true;
+            return false;
+        }
+
         public int GetSiblingIndex() => m_Parent != null ? m_Parent.children.IndexOf(this) : gameObject.scene?.roots.IndexOf(gameObject) ?? 0;
 
         public void SetSiblingIndex(int index)
