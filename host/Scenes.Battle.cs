@@ -21,6 +21,7 @@ namespace Host
             ["InGameBattleLayout.uiPartsPrefabs.FaildParts"] = typeof(InGameBattleFaildParts),
             ["InGameBattleMonsterSelectParts.inGameBattleMonsterSelectTargets"] = 3,
             ["InGameBattleMonsterSkillDisplayParts.inGameBattleMonsterSkillDisplayUnits"] = 3,
+            ["IngameMonsterHpDisplayParts.hpTexts"] = 3,
             ["SkillSwitchSelectButtonGroup.buttons"] = 6,
             ["InGameBattleCommandControllerPanelParts:label"] = "Battle_Button_End_Turn",
             ["InGameBattleResultDialog:label"] = "Battle_Result_GetReward",

@@ -120,6 +120,7 @@ namespace Tests
             var hp = Monsters.Select(t => t.CurrentHp).ToArray();
             var screen = UseSkill(0, Monsters[1]);
             Assert.Equal(new[] { hp[0], hp[1] - 6 }, Monsters.Select(t => t.CurrentHp));
+            Assert.Contains($"hpTexts1: {hp[1] - 6} / {Monsters[1].MaxHp}", screen);
             Assert.Contains("descriptionText: Deal <color=#FF0000>6</color> damage to one enemy.", screen);
             Assert.Contains("IngameCommandControllerPanelParts/costText: 2/3", screen);
 
