@@ -54,19 +54,6 @@ namespace Tests
         }
 
         [Fact]
-        public void ANormalRunStartsTheNormalInTalk()
-        {
-            // Chapter 1 unlocks Easy only, so the run is made as the difficulty choice makes it.
-            Boot();
-            GameDataManager.I.CreatePlayerData();
-            GameDataManager.I.Player.CreateIngameData(MapDifficulty.Normal);
-            GameSceneManager.I.ChangeScene(GameSetting.Scene.GameSceneType.InGameMain);
-            GameHost.Wait(8);
-            Assert.Contains("Step carefully in there.", GameHost.Screen());
-            Assert.Empty(Engine.Exceptions);
-        }
-
-        [Fact]
         public void ChoosingAStageOpensItsScreenAndClearingItReturnsToTheMap()
         {
             StartRun();

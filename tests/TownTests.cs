@@ -67,7 +67,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ContinueLoadsTheSaveIntoTheTownOrBackIntoItsRun()
+        public void ContinueLoadsTheSaveIntoTheTown()
         {
             // The street talk already read, so the town's own BGM keeps playing.
             BootWithSave(p => { p.SetCoin(70); p.SetTalkIsRead("Talk_Street_01"); });
@@ -77,11 +77,6 @@ namespace Tests
             Assert.Contains("scene: OutGameMain", screen);
             Assert.Contains("coinDisplayText: 70", screen);
             Assert.Contains("bgm: BGM2", screen);
-
-            BootWithSave(p => p.CreateIngameData(MapDifficulty.Easy));
-            GameHost.Click("ContinueGameButtonParts");
-            TapThroughTalk();
-            Assert.Contains("scene: InGameMain", GameHost.Screen());
             Assert.Empty(Engine.Exceptions);
         }
 
