@@ -63,20 +63,4 @@ public class InGameBattleResultDisplayParts : UiPartsBase
         exchangeSkillDialog.SetUp(skill, false, null);
         getSkillDialog.Switch(exchangeSkillDialog);
     }
-
-    /// <summary>
-    /// Dialogs destroy themselves when closed, so each opening makes a new one under the current
-    /// layout's dialog root.
-    /// </summary>
-    private static T CreateDialog<T>(T prefab) where T : DialogBase
-    {
-        var dialogRoot = GameMainSceneBase.I.UiManager.CurrentUiLayout.DialogRoot;
-
-        var dialog = GameObject.Instantiate(prefab.gameObject).GetComponent<T>();
-        dialog.CachedRectTrans.SetParent(dialogRoot);
-        dialog.CachedRectTrans.SetLocalPosition(Vector3.zero);
-        dialog.CachedRectTrans.localScale = Vector3.one;
-        dialog.CachedRectTrans.sizeDelta = dialogRoot.sizeDelta;
-        return dialog;
-    }
 }

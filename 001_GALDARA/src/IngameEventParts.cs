@@ -72,21 +72,6 @@ public class IngameEventParts : UiPartsBase
 		eventResultDialog.Open(DialogBase.UiOpenBehavior.CloseOther);
 	}
 
-	/// <summary>
-	/// Dialogs are made under the current layout's dialog root and fill it.
-	/// </summary>
-	private T CreateDialog<T>(T dialogPrefab) where T : DialogBase
-	{
-		var dialogRoot = GameMainSceneBase.I.UiManager.CurrentUiLayout.DialogRoot;
-
-		var dialog = GameObject.Instantiate(dialogPrefab.gameObject).GetComponent<T>();
-		dialog.CachedRectTrans.SetParent(dialogRoot);
-		dialog.CachedRectTrans.SetLocalPosition(Vector3.zero);
-		dialog.CachedRectTrans.localScale = Vector3.one;
-		dialog.CachedRectTrans.sizeDelta = dialogRoot.sizeDelta;
-		return dialog;
-	}
-
 	protected override void UpdateTextLanguage(MessageData newMessageData)
 	{
 	}

@@ -99,6 +99,21 @@ namespace GALDARA.Jalvirio.Core
         }
 
         /// <summary>
+        /// Makes a dialog from its prefab under the current layout's dialog root, filling it.
+        /// </summary>
+        protected static T CreateDialog<T>(T prefab) where T : DialogBase
+        {
+            var dialogRoot = GameMainSceneBase.I.UiManager.CurrentUiLayout.DialogRoot;
+
+            var dialog = Object.Instantiate(prefab.gameObject).GetComponent<T>();
+            dialog.CachedRectTrans.SetParent(dialogRoot);
+            dialog.CachedRectTrans.SetLocalPosition(Vector3.zero);
+            dialog.CachedRectTrans.localScale = Vector3.one;
+            dialog.CachedRectTrans.sizeDelta = dialogRoot.sizeDelta;
+            return dialog;
+        }
+
+        /// <summary>
         /// このUIパーツで使う予定の音（パーティクルアニメなどなど）を取得する
         /// </summary>
         /// <returns>このUIパーツで使う予定の音IDリスト</returns>
