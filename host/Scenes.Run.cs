@@ -44,6 +44,7 @@ namespace Host
             ["UiLayoutBase.uiPartsPrefabs.IngameMenuButtonParts"] = typeof(SystemSettingButtonParts),
             ["SystemSettingButtonParts:label"] = "Option",
             // The map.
+            ["InGameMainLayout.uiPartsPrefabs.IngameHpDisplayParts"] = typeof(InGameBattlePlayerHpParts),
             ["InGameMainLayout.uiPartsPrefabs.IngameMapDisplayParts"] = typeof(InGameMapDisplayParts),
             ["InGameMainLayout.uiPartsPrefabs.IngameMapSelectListParts"] = typeof(InGameMapRootSelectButtonListParts),
             ["InGameMapRootSelectButton.stageTypeName"] = new[]

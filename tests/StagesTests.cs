@@ -139,10 +139,12 @@ namespace Tests
             var screen = EnterStage(StageDataBase.StageType.Rest, () => Chara.CurrentHp = 50);
             Assert.Contains("layout: Rest", screen);
             Assert.Contains("dialogs: InGameBattleRestSelectDialog", screen);
+            Assert.Contains("hpDisplay: 50 / 100", screen);
             Assert.Null(GameHost.Click("OnClickHealth"));
-            Assert.Contains("layout: Main", GameHost.Screen());
+            screen = GameHost.Screen();
+            Assert.Contains("layout: Main", screen);
             // 30 % of 100 as a float is a hair over 30, which the heal rounds up.
-            Assert.Equal(81, Chara.CurrentHp);
+            Assert.Contains("hpDisplay: 81 / 100", screen);
             Assert.True(((RestStage)Run.CurrentStage.Stage).IsSelected);
 
             // Back at the rest site, both choices are spent.
@@ -209,7 +211,9 @@ namespace Tests
             Assert.Null(GameHost.Click("OnClickBuy"));
             Assert.Equal(new[] { item.ID }, Chara.HoldItems);
             Assert.Equal(200 - skill.Price - item.Price, GameDataManager.I.Player.Coin);
-            Assert.DoesNotContain($"itemNameText: {itemName}", GameHost.Screen());
+            screen = GameHost.Screen();
+            Assert.DoesNotContain($"itemSellUnitPrefab(Clone)/itemNameText: {itemName}", screen);
+            Assert.Contains($"itemDisplayUnitPrefab(Clone)/itemNameText: {itemName}", screen);
 
             Assert.Null(GameHost.Click("OnClickUpdateSkillButton"));
             Assert.Null(GameHost.Click("OnClickUpdateSkill"));
@@ -271,6 +275,23 @@ namespace Tests
             Assert.Null(GameHost.Click("OnClickHide"));
             Assert.Null(GameHost.Click("OnClickOver"));
             Assert.Contains("layout: Main", GameHost.Screen());
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void HeldItemsAreListedByNameAndPictureOnTheStageScreenAndTheMap()
+        {
+            EnterStage(StageDataBase.StageType.Treasure);
+            Assert.Null(GameHost.Click("OnClickTreasure"));
+            GameDataManager.I.TryGetItem(Chara.HoldItems[0], out var item);
+            var listed = $"itemDisplayUnitPrefab(Clone)/itemNameText: {GameMessageManager.I.GetMessage(item.Name)}";
+            var screen = GameHost.Screen();
+            Assert.Contains(listed, screen);
+            Assert.Contains($"itemDisplayUnitPrefab(Clone)/iconImage: <Item_{item.ID}>", screen);
+            Assert.Null(GameHost.Click("OnClickOver"));
+            screen = GameHost.Screen();
+            Assert.Contains("layout: Main", screen);
+            Assert.Contains(listed, screen);
             Assert.Empty(Engine.Exceptions);
         }
 

@@ -65,6 +65,7 @@ public class InGameBattlePlayerHpParts : UiPartsBase {
     /// UIパーツ初期化処理
     /// </summary>
     public override IEnumerator OnSetUp(RectTransform partsRoot, GameDataManagerBase gameData) {
+        this.UpdateHpDisplay();
         yield break;
     }
 
