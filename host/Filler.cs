@@ -16,7 +16,7 @@ namespace Host
     /// "Class:label" gives the message key of a text label added to that class's object; "Class:child" a component
     /// class for a child object that the code finds by GetComponentInChildren (the label then goes under it);
     /// "Class.field:parent" the name of an object put between the class's object and the field's, for code that
-    /// reaches the field's parent.
+    /// reaches the field's parent, or of a field of the class filled before it, whose object then holds it (a button's text).
     /// </summary>
     public sealed class SceneTable : Dictionary<string, object>
     {
@@ -103,7 +103,9 @@ namespace Host
                         f.SetValue(c, c.GetComponent(slot) ?? c.gameObject.AddComponent(slot));
                     else
                     {
-                        var parent = Lookup(type, "." + f.Name, ":parent") is string holder ? Make(holder, c.transform, typeof(GameObject), false, depth) as Transform : c.transform;
+                        var parent = Lookup(type, "." + f.Name, ":parent") is string holder
+                            ? ((Fields(type).FirstOrDefault(h => h.Name == holder)?.GetValue(c) as Component)?.transform ?? Make(holder, c.transform, typeof(GameObject), false, depth) as Transform)
+                            : c.transform;
                         f.SetValue(c, Ref(Make(f.Name, parent, slot, template, depth + 1), f.FieldType));
                     }
                 }

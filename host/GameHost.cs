@@ -56,10 +56,9 @@ namespace Host
                 var button = ((RectTransform[])typeof(UiLayoutBase).GetField("uiPartsRoot", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(layout))[index]?.GetComponentInChildren<Button>();
                 if (button != null && !button.interactable) return "refused: the button is not interactable";
                 var onClick = layout.GetType().GetMethod("OnClick", new[] { typeof(int) });
-                if (onClick != null) onClick.Invoke(layout, new object[] { index });
-                else layout.GetType().GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(string) }, null)
-                    .Invoke(layout, new object[] { name + "OnClick" });
-                Engine.Run(SettleSeconds);
+                if (onClick != null) Invoke(onClick, layout, new object[] { index });
+                else Invoke(layout.GetType().GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(string) }, null),
+                    layout, new object[] { name + "OnClick" });
                 return null;
             }
             var slash = name.IndexOf('/');
@@ -72,12 +71,35 @@ namespace Host
                 var method = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
                     .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == (argument == null ? 0 : 1) && m.DeclaringType.Assembly == typeof(GameGlobalManagerBase).Assembly);
                 if (method == null) continue;
-                var args = argument == null ? null : new[] { Convert(argument, method.GetParameters()[0].ParameterType) };
-                method.Invoke(target, args);
-                Engine.Run(SettleSeconds);
+                var button = HandlerButton(target, name);
+                if (button != null && !(Visible(button.gameObject) && button.interactable)) return $"refused: {button.name} is hidden or not interactable";
+                Invoke(method, target, argument == null ? null : new[] { Convert(argument, method.GetParameters()[0].ParameterType) });
                 return null;
             }
             return $"nothing to click: {name}";
+        }
+
+        /// <summary>Calls a click handler; an exception in it is logged as Unity's console would, and the game goes on.</summary>
+        private static void Invoke(MethodInfo method, object target, object[] args)
+        {
+            try
+            {
+                method.Invoke(target, args);
+            }
+            catch (TargetInvocationException e)
+            {
+                Engine.Report(e.InnerException);
+            }
+            Engine.Run(SettleSeconds);
+        }
+
+        /// <summary>The button that a handler sits behind, as the prefab wires them: the button field whose name
+        /// (less "Button") the handler's name ends with (OnClickGetItem: itemButton, OnClickStage: stageButton).</summary>
+        private static Button HandlerButton(Component target, string handler)
+        {
+            var field = target.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).FirstOrDefault(f =>
+                f.FieldType == typeof(Button) && f.Name != "button" && handler.EndsWith(f.Name.Replace("Button", ""), StringComparison.OrdinalIgnoreCase));
+            return field?.GetValue(target) as Button;
         }
 
         public static bool TalkInFront => Front() is GALDARA.Talk.TalkSystem;

@@ -43,6 +43,7 @@ namespace Host
             ["UiLayoutBase.uiPartsPrefabs.IngameCoinDisplayParts"] = typeof(PlayerCoinDisplayParts),
             ["UiLayoutBase.uiPartsPrefabs.IngameMenuButtonParts"] = typeof(SystemSettingButtonParts),
             ["SystemSettingButtonParts:label"] = "Option",
+            ["SystemSettingDialog:label"] = "Option",
             // The map.
             ["InGameMainLayout.uiPartsPrefabs.IngameHpDisplayParts"] = typeof(InGameBattlePlayerHpParts),
             ["InGameMainLayout.uiPartsPrefabs.IngameMapDisplayParts"] = typeof(InGameMapDisplayParts),

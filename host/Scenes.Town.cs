@@ -40,6 +40,7 @@ namespace Host
             ["OutGameSceneShopLayout.uiPartsPrefabs.LocationDisplayParts"] = typeof(OutGameShopLevelParts),
             ["OutGameSceneShopLayout.uiPartsPrefabs.ShopMenuParts"] = typeof(OutGameShopDisplayParts),
             ["SystemSettingButtonParts:label"] = "Option",
+            ["SystemSettingDialog:label"] = "Option",
             ["GotoDungeonParts:label"] = "GotoDungeon",
             ["GotoHomeParts:label"] = "BackToHome",
         };

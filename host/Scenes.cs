@@ -34,11 +34,17 @@ namespace Host
         private static readonly SceneTable Common = new SceneTable
         {
             ["GameGlobalManagerBase.dataManager"] = typeof(GameDataManager),
+            ["UiCommonDialog.okText:parent"] = "okButton",
+            ["UiCommonDialog.yesText:parent"] = "yesButton",
+            ["UiCommonDialog.noText:parent"] = "noButton",
         };
 
         private static readonly SceneTable Title = new SceneTable
         {
             ["GameSceneBase.uiManager"] = typeof(TitleSceneUiManager),
+            ["GameSceneBase.modelManager"] = typeof(TitleSceneModelManager),
+            // The title's one direction: a single background at index 0, as the town's main direction is.
+            ["TitleSceneModelManager.directionPrefabs.Normal"] = typeof(OutgameSceneMainDirection),
             ["TitleSceneUiManager.uiLayoutPrefabs.TopNormal"] = typeof(TitleSceneTopNormalLayout),
             ["TitleSceneTopNormalLayout.uiPartsPrefabs.OptionMenuButtonParts"] = typeof(SystemSettingButtonParts),
             ["NewGameButtonParts:label"] = "NewGame",

@@ -227,8 +227,9 @@ namespace Tests
             Assert.Equal(1.5f, Time.timeScale);
             Assert.Null(GameHost.Click("SpeedAdjustParts"));
             Assert.Contains("Button/Label: x2", GameHost.Screen());
-            Assert.Equal(2, GameDataManager.I.System.GetBattleSpeed());
             Assert.Empty(Engine.Exceptions);
+            Boot();
+            Assert.Equal(2, GameDataManager.I.System.GetBattleSpeed());
         }
 
         [Fact]

@@ -74,7 +74,9 @@ namespace Tests
         {
             Boot();
             GameHost.Click("ExitGameButtonParts");
-            Assert.Contains("content: Quit the game?", GameHost.Screen());
+            var screen = GameHost.Screen();
+            Assert.Contains("content: Quit the game?", screen);
+            Assert.DoesNotContain("okText", screen);
             GameHost.Click("OnClickNo");
             Assert.False(GameHost.QuitRequested);
             Assert.Contains("dialogs: -", GameHost.Screen());

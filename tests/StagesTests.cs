@@ -33,11 +33,17 @@ namespace Tests
         /// <summary>Leaves only this event of the pool unseen, so the event stage draws it.</summary>
         private static void OnlyEvent(int eventId) => Run.ExperiencedEventList.AddRange(new[] { 1, 2, 3, 4, 5 }.Where(t => t != eventId));
 
-        /// <summary>Opens the event stage again, as the map's back button does, to draw the next unseen event.</summary>
+        /// <summary>Opens the event stage again, to draw the next unseen event.</summary>
         private static string NextEvent(int eventId)
         {
             Run.ExperiencedEventList.Clear();
             OnlyEvent(eventId);
+            return ReopenStage();
+        }
+
+        /// <summary>Opens the current stage again, as the map's back button does where the stage offers it.</summary>
+        private static string ReopenStage()
+        {
             Run.CurrentStageIsCleared = false;
             GameMainSceneBase.I.ReloadAll();
             GameHost.Wait(GameHost.SettleSeconds);
@@ -147,11 +153,8 @@ namespace Tests
             Assert.Contains("hpDisplay: 81 / 100", screen);
             Assert.True(((RestStage)Run.CurrentStage.Stage).IsSelected);
 
-            // Back at the rest site, both choices are spent.
-            Assert.Null(GameHost.Click("OnClickBack"));
-            screen = GameHost.Screen();
-            Assert.Contains("healthButton: (disabled)", screen);
-            Assert.Contains("updateSkillButton: (disabled)", screen);
+            // A spent rest offers no way back to it.
+            Assert.StartsWith("refused", GameHost.Click("OnClickBack"));
             Assert.Empty(Engine.Exceptions);
         }
 
@@ -164,12 +167,12 @@ namespace Tests
 
             Chara.CurrentHp = 90;
             Run.CurrentStage.Stage = new RestStage();
-            Assert.Null(GameHost.Click("OnClickBack"));
+            ReopenStage();
             Assert.Null(GameHost.Click("OnClickHealth"));
             Assert.Equal(100, Chara.CurrentHp);
 
             Run.CurrentStage.Stage = new RestStage();
-            Assert.Null(GameHost.Click("OnClickBack"));
+            ReopenStage();
             Assert.Null(GameHost.Click("OnClickUpdateSkill"));
             Assert.Contains("InGameBattleUpdateSkillDialog", GameHost.Screen());
             Assert.Null(GameHost.Click("OnClickUpdateSkill"));

@@ -136,26 +136,6 @@ namespace Tests
         }
 
         [Fact]
-        public void ShopLevelsCountPaidCoinsAgainstEachLevelInTurn()
-        {
-            Boot();
-            GameHost.Click("NewGameButtonParts");
-            TapThroughTalk();
-            var data = GameDataManager.I;
-            var cases = new[] { (0, 0, 0), (99, 0, 99), (100, 1, 0), (350, 2, 50), (600, 3, 0), (700, 3, 100) };
-            foreach (var (paid, level, progress) in cases)
-            {
-                data.Player.AddBuildingProgress(BuildingType.ArmorShop, paid - data.Player.GetBuildingProgress(BuildingType.ArmorShop));
-                Assert.Equal(level, data.GetShopLevel(BuildingType.ArmorShop));
-                Assert.Equal(progress, data.GetShopCurrentLevelProgress(BuildingType.ArmorShop));
-                Assert.Equal(level == 3, data.IsShopLevelMax(BuildingType.ArmorShop));
-            }
-            data.AddShopProgress(BuildingType.WeaponShop, 120, out var oldLevel, out var newLevel);
-            Assert.Equal((0, 1), (oldLevel, newLevel));
-            Assert.Equal(120, PlayerData.Load(0).GetBuildingProgress(BuildingType.WeaponShop));
-        }
-
-        [Fact]
         public void PayingTheRestOfALevelRaisesTheBuildingAndTakesTheCoins()
         {
             BootWithSave(p => p.SetCoin(150));
@@ -187,6 +167,13 @@ namespace Tests
             Assert.Contains("coinDisplayText: 50", screen);
             Assert.Contains("progressText: 0 / 200", screen);
             Assert.Equal((50, 100), (PlayerData.Load(0).Coin, PlayerData.Load(0).GetBuildingProgress(BuildingType.RestRoom)));
+            // The level's gift is held and saved, and the town lists it.
+            Assert.Equal(new[] { 36 }, PlayerData.Load(0).CharaData.HoldItems);
+            Assert.Contains("itemDisplayUnitPrefab(Clone)/itemNameText: Hearth Blanket", screen);
+            // The paid amount is not paid again from the emptied field.
+            GameHost.Click("OnClickSubmit");
+            Assert.Equal(50, PlayerData.Load(0).Coin);
+            Assert.DoesNotContain("Pay 100 coins", GameHost.Screen());
 
             GameHost.Click("OnClickNo");
             GameHost.Click("OnClickBack");

@@ -106,9 +106,8 @@ public class OutGameShopDialog : DialogBase
 
         }
 
-        // Clearing the field does not reset prevInputCoinCount, so a later unparsable entry falls
-        // back to the last accepted amount.
         inputText.text = string.Empty;
+        prevInputCoinCount = 0;
     }
 
     /// <summary>
@@ -204,8 +203,8 @@ public class OutGameShopDialog : DialogBase
             // The reward is read before progress is added, because UpdateDisplay later moves
             // rewardItemId to the next level.
             if (canLevelUp is true) GameDataManager.I.TryGetItem(rewardItemId, out itemData);
-            // Progress is saved here, but coins are only taken and saved when the response dialog
-            // is closed.
+            // Progress is saved here, but coins are only taken, the gift given and both saved when
+            // the response dialog is closed.
             GameDataManager.I.AddShopProgress(currentBuildingType, prevInputCoinCount,out int oldLevel ,out int newLevel);
 
             RectTransform parentRect = GameMainSceneBase.I.UiManager.CurrentUiLayout.DialogRoot;
@@ -219,6 +218,7 @@ public class OutGameShopDialog : DialogBase
             responseDialog.SetUp(itemData,currentBuildingType,prevInputCoinCount,currentLevel+1,()=>
             {
                 GameDataManager.I.Player.UseCoin(prevInputCoinCount);
+                if (itemData != null) GameDataManager.I.Player.CharaData.GetItem(itemData.ID);
                 GameDataManager.I.SavePlayerData();
 
                 UiEventNotificationCenter.I.Dispatch("PlayerCoinChangedEvent");

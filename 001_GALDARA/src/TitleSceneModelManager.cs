@@ -25,6 +25,7 @@ public class TitleSceneModelManager : SceneModelManagerBase
 
     protected override void PrepareDirectionData(ref int directionEnumIndex, ref int nextDirectionEnumIndex)
     {
+        directionEnumIndex = (int)DirectionTypeEnum.Normal;
     }
 
     protected override System.Collections.IEnumerator OnSetUp()

@@ -113,7 +113,8 @@ namespace UnityEngine
             }
         }
 
-        private static void Report(Exception e)
+        /// <summary>Logs an exception of game code as Unity's console does, and keeps it for the tests.</summary>
+        public static void Report(Exception e)
         {
             Exceptions.Add(e);
             Debug.LogError(e.ToString());

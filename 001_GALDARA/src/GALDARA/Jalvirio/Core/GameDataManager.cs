@@ -61,20 +61,15 @@ namespace GALDARA.Jalvirio.Core
         /// </summary>
         public MapFormatData GetRandomMapFormat()
         {
-            TryGetMapFormatData(GetRandomId(StagePoolData.MapFormatDataIds), out var mapData);
+            TryGetMapFormatData(StagePoolData.MapFormatDataIds.Random().First(), out var mapData);
             return mapData;
         }
 
-        public int GetRandomNormalMonsterStageId() => GetRandomId(StagePoolData.RandomMonsterNormalStageIDs);
+        public int GetRandomNormalMonsterStageId() => StagePoolData.RandomMonsterNormalStageIDs.Random().First();
 
-        public int GetRandomElitMonsterStageId() => GetRandomId(StagePoolData.RandomMonsterElitStageIDs);
+        public int GetRandomElitMonsterStageId() => StagePoolData.RandomMonsterElitStageIDs.Random().First();
 
-        public int GetRandomBossMonsterStageId() => GetRandomId(StagePoolData.RandomMonsterBossStageIDs);
-
-        private static int GetRandomId(int[] ids)
-        {
-            return ids[Random.Range(0, ids.Length)];
-        }
+        public int GetRandomBossMonsterStageId() => StagePoolData.RandomMonsterBossStageIDs.Random().First();
 
         /// <summary>
         /// False, with data null, when no asset exists for the ID.

@@ -289,13 +289,10 @@ namespace GALDARA.Jalvirio.Core
 			Save();
 		}
 
-		/// <summary>
-		/// Unlike the other setters this does not save, so the value persists only when a later
-		/// setting change or save writes it.
-		/// </summary>
 		public void SetBattleSpeed(int speedDataIndex)
 		{
 			this.battleSpeedIndex = speedDataIndex;
+			Save();
 		}
 
 		public int GetBattleSpeed()
