@@ -82,13 +82,14 @@ namespace Host
 
         public static bool TalkInFront => Front() is GALDARA.Talk.TalkSystem;
 
-        /// <summary>What takes the clicks, as Unity's raycast would: the focused or newest open dialog, else the talk while its box or cut-in shows.</summary>
+        /// <summary>What takes the clicks, as Unity's raycast would: the focused or newest open dialog, else the talk log while it shows, else the talk while its box or cut-in shows.</summary>
         private static Component Front()
         {
             var shown = AllObjects().Where(Visible).SelectMany(g => g.GetComponents<MonoBehaviour>()).ToList();
             var focused = GameUiManager.I?.FocusedDialog;
             if (focused && Visible(focused.gameObject)) return focused;
             return (Component)shown.OfType<DialogBase>().OrderByDescending(d => d.GetInstanceID()).FirstOrDefault()
+                ?? (Component)shown.OfType<GALDARA.Talk.TalkLogController>().FirstOrDefault()
                 ?? (shown.Any(c => c is GALDARA.Talk.TalkBoxController || c is GALDARA.Talk.TalkCutInController) ? GALDARA.Talk.TalkSystem.I : null);
         }
 

@@ -21,6 +21,7 @@ namespace Host
             Field(system, "talkBoxes").SetValue(system, new[] { (TalkBoxController)box });
             OwnCanvas(box);
             OwnCanvas(Filler.Make("CutIn", system.transform, typeof(TalkCutInController), false, 1));
+            OwnCanvas(Filler.Make("Log", system.transform, typeof(TalkLogController), false, 1));
         });
 
         /// <summary>The canvas that shows and hides the whole object sits on the object itself.</summary>

@@ -48,9 +48,31 @@ namespace Tests
             Assert.Contains("CutIn/cutInText: Chapter 1", GameHost.Screen());
             GameHost.Click("OnClick");
             Assert.DoesNotContain("Chapter 1", GameHost.Screen());
+            TapThroughTalk();
             Assert.Equal("nothing to click: OnClick", GameHost.Click("OnClick"));
             Assert.True(GameDataManager.I.System.GetCgOpened(StreetCg));
             Assert.True(GameDataManager.I.System.GetTalkOpended("Talk_Street_01"));
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void LogShowsTheLinesSoFarInOrderOverTheTalkAndTheNextTalkStartsItEmpty()
+        {
+            Boot();
+            GameDataManager.I.CreatePlayerData();
+            GameTalkManager.I.TryStartTalkAsync(GameTalkCondition.TalkLocation.Street);
+            for (int i = 0; i < 5; i++) GameHost.Click("OnClick");
+            GameHost.Click("OnClickLog");
+            Assert.Contains("  logRoot/logTextPrefab(Clone): Ojo\nWelcome to the town, traveller.\n  logRoot/logTextPrefab(Clone): Ojo\nThe dungeon lies beyond the gate.\n", GameHost.Screen());
+            Assert.Equal("nothing to click: OnClick", GameHost.Click("OnClick"));
+            GameHost.Click("OnClickClose");
+            Assert.DoesNotContain("logRoot", GameHost.Screen());
+            Assert.Equal("TalkBox/contentText: Come back in one piece.", BoxText);
+            TapThroughTalk();
+            GameTalkManager.I.StartTargetTalk(new[] { "Talk_Battle_01" });
+            GameHost.Click("OnClickLog");
+            Assert.Equal("nothing to click: OnClick", GameHost.Click("OnClick"));
+            Assert.DoesNotContain("logRoot", GameHost.Screen());
             Assert.Empty(Engine.Exceptions);
         }
 
