@@ -22,6 +22,8 @@ namespace Host
             ["InGameBattleMonsterSelectParts.inGameBattleMonsterSelectTargets"] = 3,
             ["InGameBattleMonsterSkillDisplayParts.inGameBattleMonsterSkillDisplayUnits"] = 3,
             ["IngameMonsterHpDisplayParts.hpTexts"] = 3,
+            ["IngameMonsterHpDisplayParts.shieldTexts"] = 3,
+            ["IngameMonsterBuffDisplayParts.buffRoots"] = 3,
             ["SkillSwitchSelectButtonGroup.buttons"] = 6,
             ["InGameBattleCommandControllerPanelParts:label"] = "Battle_Button_End_Turn",
             ["InGameBattleResultDialog:label"] = "Battle_Result_GetReward",

@@ -219,6 +219,25 @@ namespace Tests
         }
 
         [Fact]
+        public void HitNumbersAMonstersSkillNameAndItsBuffsShowOnTheScreen()
+        {
+            EnterBattle(11, 7, 49, 1);
+            // Expose: 3 damage, then Exposed on the monster for two of its turns.
+            var screen = UseSkill(0, Monsters[1]);
+            Assert.Contains("IngameDamageDisplayParts/Damage(Clone): 3", screen);
+            Assert.Contains("inGameBattleBuffUnitPrefab(Clone)/holdTurnText: 2", screen);
+            Assert.Contains("IngameDamageDisplayParts/Shield(Clone): 5", UseSkill(1));
+            BiteNext();
+            Assert.Null(GameHost.Click("OnClickEndTurnButton"));
+            Assert.Contains("IngameSkillMessageDisplayParts/skillMessageText: Bite", GameHost.Screen());
+            GameHost.Wait(8);
+            Assert.Contains("holdTurnText: 1", GameHost.Screen());
+            SetHp(Monsters[1], 1);
+            Assert.DoesNotContain("<Buff_2>", UseSkill(3, Monsters[1]));
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
         public void TheSpeedButtonCyclesTheBattleSpeedAndSavesIt()
         {
             EnterBattle();

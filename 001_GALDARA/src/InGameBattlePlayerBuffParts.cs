@@ -51,8 +51,8 @@ public class InGameBattlePlayerBuffParts : UiPartsBase {
     /// プレイヤの状態の更新通知
     /// </summary>
     private void OnBuffStateUpdate(UiEventNotification notification) {
-        // Expects four arguments: buff data, player, hold turn and max hold turn. The last two
-        // must be boxed ints, or the casts below throw.
+        // Expects four arguments: buff data, the fighter it is on, hold turn and charge. The last
+        // two must be boxed ints, or the casts below throw.
         if (notification == null || notification.args == null || notification.args.Length < 4) {
             return;
         }
@@ -63,6 +63,7 @@ public class InGameBattlePlayerBuffParts : UiPartsBase {
         var player = notification.args[1] as PlayerController;
         var holdTurn = (int) notification.args[2];
         var holdMaxTurn = (int) notification.args[3];
+        // Monsters' buffs come here too; IngameMonsterBuffDisplayParts shows those.
         if (player == null) {
             return;
         }

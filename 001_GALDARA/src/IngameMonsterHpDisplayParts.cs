@@ -16,6 +16,12 @@ public class IngameMonsterHpDisplayParts : UiPartsBase {
     [SerializeField]
     private Text[] hpTexts = null;
 
+    /// <summary>
+    /// Each monster's shield, beside its HP text of the same index.
+    /// </summary>
+    [SerializeField]
+    private Text[] shieldTexts = null;
+
     # endregion
 
     private MonsterController[] monsters;
@@ -66,6 +72,7 @@ public class IngameMonsterHpDisplayParts : UiPartsBase {
         // Releasing the text frees its slot for the next born monster.
         this.monsters[index] = null;
         this.hpTexts[index].text = string.Empty;
+        this.shieldTexts[index].gameObject.SetActiveCheck(false);
     }
 
     # endregion
@@ -85,5 +92,8 @@ public class IngameMonsterHpDisplayParts : UiPartsBase {
 
     private void UpdateDisplay(int index) {
         this.hpTexts[index].text = $"{this.monsters[index].CurrentHp} / {this.monsters[index].MaxHp}";
+        // As the player's, the shield is hidden at zero.
+        this.shieldTexts[index].gameObject.SetActiveCheck(this.monsters[index].CurrentShield != 0);
+        this.shieldTexts[index].text = this.monsters[index].CurrentShield.ToString();
     }
 }
