@@ -21,6 +21,7 @@ namespace Host
             ["InGameBattleLayout.uiPartsPrefabs.FaildParts"] = typeof(InGameBattleFaildParts),
             ["InGameBattleMonsterSelectParts.inGameBattleMonsterSelectTargets"] = 3,
             ["InGameBattleMonsterSkillDisplayParts.inGameBattleMonsterSkillDisplayUnits"] = 3,
+            ["InGameBattlePlayerHpParts.shieldText:parent"] = "shieldRoot",
             ["IngameMonsterHpDisplayParts.hpTexts"] = 3,
             ["IngameMonsterHpDisplayParts.shieldTexts"] = 3,
             ["IngameMonsterBuffDisplayParts.buffRoots"] = 3,

@@ -126,7 +126,7 @@ namespace Tests
 
             screen = UseSkill(1);
             Assert.Equal(5, Player.CurrentShield);
-            Assert.Contains("IngamePlayerHpDisplayParts/shieldText: 5", screen);
+            Assert.Contains("shieldRoot/shieldText: 5", screen);
             Assert.Contains("IngameCommandControllerPanelParts/costText: 1/3", screen);
             Assert.Contains("skillDataButton2/button: (disabled)", screen);
             Assert.Empty(Engine.Exceptions);
@@ -141,7 +141,7 @@ namespace Tests
             Assert.Null(GameHost.Click("Battle/OnClickButton"));
             GameHost.Wait(5);
             Assert.All(Monsters, t => Assert.Equal(t.MaxHp - 5, t.CurrentHp));
-            Assert.Contains("IngamePlayerHpDisplayParts/shieldText: 3", GameHost.Screen());
+            Assert.Contains("shieldRoot/shieldText: 3", GameHost.Screen());
             Assert.Empty(Engine.Exceptions);
         }
 
