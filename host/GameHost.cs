@@ -64,6 +64,7 @@ namespace Host
             var slash = name.IndexOf('/');
             var objectName = slash > 0 ? name.Substring(0, slash) : null;
             name = name.Substring(slash + 1);
+            string refused = null;
             foreach (var target in Clickables())
             {
                 if (front != null && !target.transform.IsChildOf(front.transform)) continue;
@@ -72,11 +73,15 @@ namespace Host
                     .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == (argument == null ? 0 : 1) && m.DeclaringType.Assembly == typeof(GameGlobalManagerBase).Assembly);
                 if (method == null) continue;
                 var button = HandlerButton(target, name);
-                if (button != null && !(Visible(button.gameObject) && button.interactable)) return $"refused: {button.name} is hidden or not interactable";
+                if (button != null && !(Visible(button.gameObject) && button.interactable))
+                {
+                    refused = $"refused: {button.name} is hidden or not interactable";
+                    continue;
+                }
                 Invoke(method, target, argument == null ? null : new[] { Convert(argument, method.GetParameters()[0].ParameterType) });
                 return null;
             }
-            return $"nothing to click: {name}";
+            return refused ?? $"nothing to click: {name}";
         }
 
         /// <summary>Calls a click handler; an exception in it is logged as Unity's console would, and the game goes on.</summary>
