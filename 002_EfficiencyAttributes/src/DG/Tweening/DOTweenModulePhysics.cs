@@ -42,7 +42,7 @@ namespace DG.Tweening
                 targetPosition = x;
                 target.MovePosition(x);
             }, new Vector3(endValue, 0, 0), duration)
-                .OnUpdate(()=>target.position = new Vector3(target.position.x, startPosition.y, targetPosition.z))
+                .OnUpdate(()=>target.position = new Vector3(target.position.x, startPosition.y, startPosition.z))
                 .SetTarget(target).SetOptions(AxisConstraint.X, snapping);
         }
 
@@ -94,10 +94,10 @@ namespace DG.Tweening
         /// <param name="duration">The duration of the tween</param>
         public static Tweener DORotate(this Rigidbody target, Vector3 endValue, float duration)
         {
-            // The true option is passed to SetOptions so that rotation takes the shortest path
-            // between the two Euler angle sets.
-            return DOTween.To(() => target.rotation.eulerAngles, x => target.MoveRotation(Quaternion.Euler(x)), endValue, duration)
-                          .SetOptions(true).SetTarget(target);
+            // Tweens the quaternion itself, so rotation takes the shortest path to the Euler end
+            // value and is not snapped to whole degrees.
+            return DOTween.To(() => target.rotation, target.MoveRotation, endValue, duration)
+                          .SetTarget(target);
         }
 
         /// <summary>Tweens a Rigidbody's rotation to the given value. 

@@ -52,9 +52,8 @@ namespace DG.Tweening
 
             public override bool keepWaiting
             {
-                // Uses the same test as WaitForStart: it waits until the tween has played once,
-                // not until it has rewound.
-                get { return t.active && !t.playedOnce; }
+                // Waits until the tween has played once and then gone back to its start.
+                get { return t.active && (!t.playedOnce || t.position * (t.CompletedLoops() + 1) > 0); }
             }
 
             public WaitForRewind(Tween tween)
@@ -105,10 +104,9 @@ namespace DG.Tweening
 
             public override bool keepWaiting
             {
-                // On odd loops the position is negated, so in that loop the test only passes for a
-                // non-positive target. For example, with position 2.5 after one completed loop,
-                // -t.position is compared with 2.5.
-                get { return t.active && t.position * (t.CompletedLoops() % 2 == 0 ? 1 : -1) < position; }
+                // The position within the loop is scaled by the loop count. For example, with
+                // position 2.5 after one completed loop, t.position * 2 is compared with 2.5.
+                get { return t.active && t.position * (t.CompletedLoops() + 1) < position; }
             }
 
             public WaitForPosition(Tween tween, float position)
