@@ -203,8 +203,10 @@ public class OutGameShopDialog : DialogBase
             // The reward is read before progress is added, because UpdateDisplay later moves
             // rewardItemId to the next level.
             if (canLevelUp is true) GameDataManager.I.TryGetItem(rewardItemId, out itemData);
-            // Progress is saved here, but coins are only taken, the gift given and both saved when
-            // the response dialog is closed.
+            // Coins are taken and the gift given before the progress is added, so that its save
+            // holds all three even if the response dialog is never closed.
+            GameDataManager.I.Player.UseCoin(prevInputCoinCount);
+            if (itemData != null) GameDataManager.I.Player.CharaData.GetItem(itemData.ID);
             GameDataManager.I.AddShopProgress(currentBuildingType, prevInputCoinCount,out int oldLevel ,out int newLevel);
 
             RectTransform parentRect = GameMainSceneBase.I.UiManager.CurrentUiLayout.DialogRoot;
@@ -217,8 +219,6 @@ public class OutGameShopDialog : DialogBase
             // level just reached.
             responseDialog.SetUp(itemData,currentBuildingType,prevInputCoinCount,currentLevel+1,()=>
             {
-                GameDataManager.I.Player.UseCoin(prevInputCoinCount);
-                if (itemData != null) GameDataManager.I.Player.CharaData.GetItem(itemData.ID);
                 GameDataManager.I.SavePlayerData();
 
                 UiEventNotificationCenter.I.Dispatch("PlayerCoinChangedEvent");

@@ -58,7 +58,8 @@ public class OutGameShopResponseDialog : DialogBase
     public void OnClickClose()
     {
         Close();
-        // The callback runs after Close, and it is where coins are actually taken and saved.
+        // The callback runs after Close and refreshes the displays; coins were already taken and
+        // saved when paying.
         onComplete?.Invoke();
     }
 
