@@ -205,6 +205,7 @@ namespace GALDARA.Jalvirio.Core
 		public void FailToClearIngameData(bool penaltyCoin = true)
 		{
 			this.CurrentChapterFaildCount++;
+			++this.failedCount;
 			if (penaltyCoin)
 			{
 				// Halves coins, rounding up: 7 becomes 4, and 1 stays 1.
