@@ -58,8 +58,8 @@ public class InGameShopDisplayParts : UiPartsBase
 			this.shopDialog.CachedRectTrans.localScale = Vector3.one;
 			this.shopDialog.CachedRectTrans.sizeDelta = dialogRoot.sizeDelta;
 
-			// Each sub dialog is made and set up on first open only, so the skill or item and the
-			// sell callback given the first time stay for later opens.
+			// Dialogs destroy themselves when closed, so each sub dialog below is made and set up
+			// again, with the skill or item and sell callback of that open.
 			this.shopDialog.SetUp(delegate (SkillData skill, Action onSell)
 			{
 				this.OpenExchangeSkillDialog(skill, onSell);

@@ -49,8 +49,8 @@ public class InGameTreasureDisplayParts : UiPartsBase
 			this.itemDisplayDialog.CachedRectTrans.localScale = Vector3.one;
 			this.itemDisplayDialog.CachedRectTrans.sizeDelta = dialogRoot.sizeDelta;
 
-			// Item display here has no sell action, and like the other dialogs the first item
-			// given stays for later opens.
+			// Item display here has no sell action. The dialog destroys itself when closed, so the
+			// next open sets it up with the item then given.
 			this.itemDisplayDialog.SetUp(item, false, null);
 		}
 
