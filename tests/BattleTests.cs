@@ -133,6 +133,34 @@ namespace Tests
         }
 
         [Fact]
+        public void TheSkillButtonsStayLockedWhileTheAttackRuns()
+        {
+            EnterBattle();
+            Assert.Null(GameHost.Click("skillDataButton0/OnClick"));
+            Assert.Null(GameHost.Click("skillDataButton0/OnClick"));
+            Monsters[0].OnClick(); // the confirming tap, looked at before the attack ends
+            Assert.Contains("skillDataButton1/button: (disabled)", GameHost.Screen());
+            GameHost.Wait(3);
+            Assert.DoesNotContain("skillDataButton1/button: (disabled)", GameHost.Screen());
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void AHitBelowTheTargetsDamageReductionTakesNothingAndGivesNoShield()
+        {
+            EnterBattle();
+            var guard = Object.Instantiate(BaseData.GetData<BuffData>(1));
+            guard.Type = BuffData.BuffType.TakeDamageChange;
+            guard.BuffEffect = -10;
+            Monsters[1].AddBuff(guard);
+            var hp = Monsters[1].CurrentHp;
+            UseSkill(0, Monsters[1]);
+            Assert.Equal(hp, Monsters[1].CurrentHp);
+            Assert.Equal(0, Monsters[1].CurrentShield);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
         public void HeldItemsActAtTheBattlesStartAndEachTurnsStart()
         {
             StartRun(new int[0]);

@@ -691,7 +691,7 @@ public abstract class BattleController : AnimatorGameObject
                             CurrentHp = CurrentHp - (damage - CurrentShield);
                             CurrentShield = 0;
                         }
-                        else
+                        else if (damage > 0)
                         {
                             // 被ダメが少ない場合ただ削る
                             CurrentShield -= damage;

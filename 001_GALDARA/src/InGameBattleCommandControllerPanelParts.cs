@@ -236,10 +236,8 @@ public class InGameBattleCommandControllerPanelParts : UiPartsBase
             skillDataButton[i].UseSkill(currentSelectedSkill,playerController.IsFreeSkillUseCountState);
         }
 
-        // Locking and then at once unlocking leaves the buttons unlocked, while still calling each
-        // button's SetLock(true) first.
+        // The buttons stay locked while the attack runs; OnAttacked unlocks them.
         SetLock(true);
-        SetLock(false);
         
         currentSelectedSkill = null;
     }
@@ -251,6 +249,10 @@ public class InGameBattleCommandControllerPanelParts : UiPartsBase
         if (currentPlayerCost == 0)
         {
             UiEventNotificationCenter.I.Dispatch(InGameNotificationEventKey.OnMyTurnEndEventKey);
+        }
+        else
+        {
+            SetLock(false);
         }
     }
 

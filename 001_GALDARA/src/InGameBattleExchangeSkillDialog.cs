@@ -108,9 +108,9 @@ public class InGameBattleExchangeSkillDialog : DialogBase
 
     private void UpdateSelectHoldSkillInfo(SkillData selectSkillData)
     {
-        // Picking a held skill turns the button back on, even when forSell turned it off because
-        // coins are short, so the purchase can go ahead without enough coins.
-        changeSkillButton.interactable = true;
+        // Picking a held skill turns the button on, unless forSell keeps it off because coins are
+        // short.
+        changeSkillButton.interactable = !forSell || GameDataManager.I.Player.Coin >= exchangeSkill.CurrentPrice;
         holdSkillNameText.ChangeTextByKey(selectSkillData.SkillName);
         holdSkillDescriptionText.ChangeTextByKey(selectSkillData.SKillDescription, selectSkillData.BaseDamage);
         holdSkillRange.ChangeTextByKey((int)selectSkillData.Range == 0 ? MessageType.Battle_Skill_Rang_One : MessageType.Battle_Skill_Rang_All);

@@ -120,6 +120,7 @@ public class InGameBattleResultDialog : DialogBase {
         }
 
         this.onClickGetSkill = onClickGetSkill;
+        this.onClickGetItem = onClickGetItem;
     }
 
     # endregion

@@ -152,7 +152,7 @@ public class PlayerController : BattleController
                     {
                         // A negative buff from a Buff-type item goes to every living monster
                         // instead of the player.
-                        aliveMonstersGetter().For(t => t.AddBuff(targetBuff, true));
+                        aliveMonstersGetter().For(t => t.AddBuff(targetBuff, appleBuffEffect));
                     }
                 }
                 break;

@@ -86,6 +86,7 @@ namespace Assets.Scripts.Scene.InGameMain.UI.UiParts
         }
         void OnBattleStart(UiEventNotification notification)
         {
+            speedButton.gameObject.SetActiveCheck(true);
             // Uses the saved index, so the speed chosen in one battle carries over to the next.
             SetSpeed(GameDataManager.I.System.GetBattleSpeed());
         }
