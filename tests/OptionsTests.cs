@@ -85,5 +85,17 @@ namespace Tests
             Assert.True(GameHost.QuitRequested);
             Assert.Empty(Engine.Exceptions);
         }
+
+        [Fact]
+        public void TurningTheFullScreenToggleOnPlaysItsClickSound()
+        {
+            Boot();
+            GameHost.Click("OptionMenuButtonParts");
+            var roots = Enumerable.Range(0, SceneManager.sceneCount).SelectMany(i => SceneManager.GetSceneAt(i).GetRootGameObjects()).ToList();
+            // The player's tap turns the toggle on, as Unity's Toggle does on a click.
+            roots.SelectMany(g => g.GetComponentsInChildren<GALDARA.Jalvirio.Core.UiAudioToggle>()).Single().isOn = true;
+            Assert.Contains(roots.SelectMany(g => g.GetComponentsInChildren<AudioSource>()), a => a.isPlaying && !a.loop && a.clip.name == "ButtonClickYes");
+            Assert.Empty(Engine.Exceptions);
+        }
     }
 }

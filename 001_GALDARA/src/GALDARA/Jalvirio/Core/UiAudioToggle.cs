@@ -35,6 +35,10 @@ namespace GALDARA.Jalvirio.Core
                     return;
                 }
 
+                if (GameSoundManager.IsValid)
+                {
+                    GameSoundManager.I.PlaySE(onClickSE);
+                }
                 onClick.Invoke();
             });
         }
