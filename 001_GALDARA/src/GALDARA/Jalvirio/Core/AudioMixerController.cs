@@ -152,6 +152,7 @@ namespace GALDARA.Jalvirio.Core
                 // Asking for the clip that is already playing does nothing. Otherwise the running
                 // fade is stopped partway and the sources are swapped back as ChangeBGM would have
                 // left them.
+                if (currentPlayRequest == null && mainBgmAudioSource != null && mainBgmAudioSource.clip == audioClip) { return; }
                 if (currentPlayRequest != null)
                 {
                     if (currentPlayRequest.audioClip == audioClip) { return; }
@@ -196,6 +197,16 @@ namespace GALDARA.Jalvirio.Core
             /// <param name="fadeTime"></param>
             public void ChangeToSub(float volume = 1.0f, float fadeTime = 1.0f)
             {
+                // A running transition is stopped partway and its sources swapped back, as Play
+                // does.
+                if (currentPlayRequest != null)
+                {
+                    GameSoundManager.I.StopCoroutine(currentPlayRequest.changeCoroutine);
+                    GameSoundManager.I.StopCoroutine(currentPlayRequest.fadeCoroutine);
+                    ReplaceAudioSource(ref mainBgmAudioSource, ref subBgmAudioSource);
+                    if (!currentPlayRequest.currentToSub) { subBgmAudioSource = null; }
+                }
+
                 // With no sub source there is nothing to switch to, so the current BGM fades out
                 // instead.
                 if (subBgmAudioSource == null) { this.StopBgm(); return; }
@@ -227,9 +238,18 @@ namespace GALDARA.Jalvirio.Core
 
             public void StopBgm(float fadeTime = 1.0f)
             {
-                // Stops the clip after the fade, because currentToSub is false, but the request is
-                // not cleared.
+                // A running transition is stopped and its incoming source faded out too. The fades
+                // stop and clear the clips of the sources dropped here.
+                if (currentPlayRequest != null)
+                {
+                    GameSoundManager.I.StopCoroutine(currentPlayRequest.changeCoroutine);
+                    GameSoundManager.I.StopCoroutine(currentPlayRequest.fadeCoroutine);
+                    GameSoundManager.I.StartCoroutine(FadeOutCurrentBGM(subBgmAudioSource, fadeTime, false));
+                    subBgmAudioSource = null;
+                    currentPlayRequest = null;
+                }
                 GameSoundManager.I.StartCoroutine(FadeOutCurrentBGM(mainBgmAudioSource, fadeTime, false));
+                mainBgmAudioSource = null;
             }
 
             #region 内部実装

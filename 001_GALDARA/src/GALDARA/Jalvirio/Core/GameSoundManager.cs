@@ -126,21 +126,23 @@ namespace GALDARA.Jalvirio.Core
 			}
 
 			float volume = this.seVolume * originVolume;
+			// A loop plays until the caller stops the returned source.
 			if (environmental) {
-				return this.audioMixerController.SeEnvironmentGroupController.Play (targetSeClip, volume, pitch);
+				return loop ? this.audioMixerController.SeEnvironmentGroupController.PlayLoop (targetSeClip, volume, pitch) : this.audioMixerController.SeEnvironmentGroupController.Play (targetSeClip, volume, pitch);
 			}
 
-			return this.audioMixerController.SeMixerGroupController.Play (targetSeClip, volume, pitch);
+			return loop ? this.audioMixerController.SeMixerGroupController.PlayLoop (targetSeClip, volume, pitch) : this.audioMixerController.SeMixerGroupController.Play (targetSeClip, volume, pitch);
 		}
 
 		public void StopBGM()
 		{
 			this.audioMixerController.Bgm1MixerGroupController.StopBgm (1f);
+			this.currentPlayBgm = BGM_ID.None;
 		}
 			
 		public void PlayBGM(BGM_ID bgmId, float pitch = 1f, bool loop = true, bool currentToSub = false, float fadeTime = 1f) {
 			
-			// Asking for the BGM that is already set does nothing, even if it has since stopped.
+			// Asking for the BGM that is already set does nothing; StopBGM clears it.
 			if (this.currentPlayBgm == bgmId) {
 				return;
 			}
@@ -202,13 +204,13 @@ namespace GALDARA.Jalvirio.Core
 				return;
             }
 
+            // The count is added before the load is started, so that the load's callback finds
+            // the ID still loaded unless UnloadSE came first.
+            this.seReferenceDic.Add(key, 1);
+
             this.LoadAndCacheSe(audioId, () => {
                 DelegateExtensionMethod.InvokeIfNotNull(onComplete);
             });
-
-            // The count is added after the load is started. This is correct only if the load's
-            // callback does not run synchronously into a second LoadSE of the same ID.
-            this.seReferenceDic.Add(key, 1);
         }
 
         public void LoadSE(Audio_ID[] audioIds, Action onComplete = null) {
@@ -303,21 +305,25 @@ namespace GALDARA.Jalvirio.Core
 
         private void LoadAndCacheSe(Audio_ID audioId, Action onComplete = null) {
 
-            // This only warns, and the Add below then throws on the duplicate key.
+            // This only warns, and the loaded clip below replaces the cached one.
             if (this.loadedSeDic.ContainsKey((uint)audioId)) {
                 Debug.LogWarningFormat("[GameSoundManager - LoadAndCacheSe] There is alrealy loaded the se! (audioId = {0})", audioId.ToString());
             }
 
 			// IDs below 2000 load as sound effects and the rest as voice. Both go into the same
-			// cache.
+			// cache, unless the ID was unloaded before its load finished.
 			if((uint)audioId < 2000u) {
 				SoundUtility.LoadSeAudioData(audioId, (targetSeData) => {
-					this.loadedSeDic.Add((uint)audioId, targetSeData.Clip);
+					if (this.seReferenceDic.ContainsKey((uint)audioId)) {
+						this.loadedSeDic[(uint)audioId] = targetSeData.Clip;
+					}
 					DelegateExtensionMethod.InvokeIfNotNull(onComplete);
 				});
 			} else {
 				SoundUtility.LoadVoiceAudioData(audioId, (targetSeData) => {
-					this.loadedSeDic.Add((uint)audioId, targetSeData.Clip);
+					if (this.seReferenceDic.ContainsKey((uint)audioId)) {
+						this.loadedSeDic[(uint)audioId] = targetSeData.Clip;
+					}
 					DelegateExtensionMethod.InvokeIfNotNull(onComplete);
 				});
 			}

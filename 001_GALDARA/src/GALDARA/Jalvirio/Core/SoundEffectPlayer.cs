@@ -37,8 +37,8 @@ namespace GALDARA.Jalvirio.Core
 
         public void Stop()
         {
-            // The reference is kept if the sound has already ended, so PlaySE will not play again
-            // after a sound finishes on its own.
+            // PlaySE asks for a loop, so the sound plays until this Stop, which clears the source
+            // for the next PlaySE.
             if (this.audioSource != null && this.audioSource.isPlaying)
             {
                 this.audioSource.Stop();
