@@ -305,18 +305,18 @@ namespace GALDARA.Jalvirio.Core
             }
             else
             {
-                // Inherit converts layer 0's normalized time to seconds, e.g. normalizedTime 0.5
-                // on a 2 s clip starts the new state at 1 s; the crossfade itself always targets
-                // layer 0.
+                // Inherit converts the layer's normalized time to seconds, e.g. normalizedTime 0.5
+                // on a 2 s clip starts the new state at 1 s; the crossfade targets the given
+                // layer.
                 if (isInheritAnimationTime)
                 {
-                    AnimatorStateInfo animationStateInfo = AnimatorUnit.GetCurrentAnimatorStateInfo(0);
+                    AnimatorStateInfo animationStateInfo = AnimatorUnit.GetCurrentAnimatorStateInfo(layer);
                     var animationTime = animationStateInfo.normalizedTime * animationStateInfo.length;
-                    AnimatorUnit.CrossFadeInFixedTime(stateNameHash, fadeTime, 0, animationTime);
+                    AnimatorUnit.CrossFadeInFixedTime(stateNameHash, fadeTime, layer, animationTime);
                 }
                 else
                 {
-                    AnimatorUnit.CrossFadeInFixedTime(stateNameHash, fadeTime);
+                    AnimatorUnit.CrossFadeInFixedTime(stateNameHash, fadeTime, layer);
                 }
             }
         }
@@ -350,7 +350,7 @@ namespace GALDARA.Jalvirio.Core
             }
 
             if (!string.IsNullOrEmpty(stateName))
-                return AnimatorUnit.GetCurrentAnimatorStateInfo(0).IsName(stateName);
+                return AnimatorUnit.GetCurrentAnimatorStateInfo(layer).IsName(stateName);
 
             return false;
         }
@@ -454,8 +454,8 @@ namespace GALDARA.Jalvirio.Core
                 return null;
 
             // Match is by GameObject name, case-insensitive; the first match wins and a null entry
-            // in effectUnit would throw here.
-            return Array.Find(effectUnit, (effect) => { return effect.gameObject.name.ToLower() == effectName.ToLower(); });
+            // in effectUnit is skipped.
+            return Array.Find(effectUnit, (effect) => { return effect != null && effect.gameObject.name.ToLower() == effectName.ToLower(); });
         }
 
         void ActiveEffect(string effectName, bool active)
@@ -578,8 +578,9 @@ namespace GALDARA.Jalvirio.Core
                 audioId = (Audio_ID)seID;
             }
 
-            // A loop already running for this id is not restarted.
-            if (loopAudioSource != null && loopAudioId == audioId)
+            // A loop already running for this id is not restarted, but a stoploop event for it
+            // still goes through.
+            if (loopAudioSource != null && loopAudioId == audioId && !ev.stringParameter.ToLower().Contains(SeStopLoopAttribute))
                 return;
 
             if (GameSoundManager.IsValid)
@@ -603,11 +604,14 @@ namespace GALDARA.Jalvirio.Core
                 {
                     // Only while no id is set yet, a token that parses as a positive number
                     // becomes the id and is not treated as a flag.
-                    if (seID == -1)
+                    if (seID <= 0)
                     {
                         int.TryParse(attributes[a], out seID);
                         if (seID > 0)
+                        {
+                            audioId = (Audio_ID)seID;
                             continue;
+                        }
                     }
 
                     switch (attributes[a].ToLower())
@@ -648,7 +652,9 @@ namespace GALDARA.Jalvirio.Core
                 if(playLoop)
                 {
                     // Only one loop is tracked at a time; a different loop id fades the old one
-                    // out first.
+                    // out first, and the same id (given in the string) keeps the running loop.
+                    if (loopAudioSource != null && loopAudioId == audioId)
+                        return;
                     if (loopAudioSource != null && loopAudioId != audioId)
                         FadeOutLoopSE();
                     AddLoopAudioData(audioId, GameSoundManager.I.PlaySE(audioId, GetPlaySEVolume(), 1f, true, playEnvironmentalSound));
@@ -803,6 +809,11 @@ namespace GALDARA.Jalvirio.Core
         {
             if (audioObjectManageCoroutine == null)
                 audioObjectManageCoroutine = StartCoroutine(AudioObjectManageThread());
+        }
+        // Deactivation ends the coroutine, so the next sound starts it again.
+        void OnDisable()
+        {
+            audioObjectManageCoroutine = null;
         }
         void StopAudioObjectManagerThread()
         {

@@ -203,6 +203,7 @@ namespace GALDARA.Jalvirio.Core
 				// Overrides the polling, so the object is disabled after effectPlayTime whether
 				// the particles have stopped or not.
 				yield return new WaitForSeconds(owner.effectPlayTime);
+				this.OnAllParticleSystemsStoped();
 			}
 		}
 	}
