@@ -99,6 +99,30 @@ namespace Tests
         }
 
         [Fact]
+        public void TheOptionsTextPreviewTypesItsMessageAgainInANewLanguage()
+        {
+            Boot();
+            GameHost.Click("OptionMenuButtonParts");
+            GameHost.Click("OnAutoSpeedChanged", "0");
+            GameHost.Click("OnDisplaySpeedChanged", "1");
+            // The preview box as the Options prefab holds it: a talk box in test mode.
+            var preview = new GameObject("Preview");
+            preview.SetActive(false);
+            preview.transform.SetParent(GameUiManager.I.FocusedDialog.transform, false);
+            var box = preview.AddComponent<GALDARA.Talk.TalkBoxController>();
+            typeof(GALDARA.Talk.TalkBoxController).GetField("autoTestMode", Hidden).SetValue(box, true);
+            var text = new GameObject("contentText").AddComponent<Text>();
+            text.transform.SetParent(preview.transform, false);
+            typeof(GALDARA.Talk.TalkBoxController).GetField("contentText", Hidden).SetValue(box, text);
+            preview.SetActive(true);
+            GameHost.Wait(2);
+            Assert.Contains("Preview/contentText: This is how the text will be shown.\n", GameHost.Screen());
+            GameHost.Click("OnClickLanguage", "0");
+            Assert.Contains("Preview/contentText: テキストはこのように表示されます。\n", GameHost.Screen());
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
         public void ARunStartsWithItsTalkOnceAndMarksItRead()
         {
             Boot();

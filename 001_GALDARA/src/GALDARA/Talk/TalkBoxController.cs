@@ -101,6 +101,7 @@ namespace GALDARA.Talk
             {
                 currentShowingIndex = 0;
                 targetShowContent = GameMessageManager.I.GetMessage(MessageType.TextAutoDisplayTest);
+                ShowContent();
             }
         }
         #region ====設定====
