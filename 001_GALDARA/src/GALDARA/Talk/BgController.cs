@@ -37,12 +37,12 @@ namespace GALDARA.Talk
         #endregion
         #region ====內部處理====
         /// <summary>
-        /// Does nothing when the sound manager is not valid, or when there is no argument. args[0]
+        /// Does nothing when the resource manager is not valid, or when there is no argument. args[0]
         /// is the sprite path.
         /// </summary>
         void ChangeBgImage(TalkSystemCommandData command)
         {
-            if(GameSoundManager.IsValid==false)
+            if(GameResourceManager.IsValid==false)
             {
                 return;
             }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using DG.Tweening;
 using GALDARA.Jalvirio.Core;
 using UnityEngine;
@@ -46,9 +47,9 @@ namespace GALDARA.Talk
             cutInText.text = (command.args[0] as string).Replace("\\n", "\n");
             if (command.args.Length > 1)
             {
-                // args[1] is the fade-in time in seconds. Text that does not parse gives 0, which
-                // shows at once.
-                float.TryParse(command.args[1] as string, out cutInShowTimeSpace);
+                // args[1] is the fade-in time in seconds, written with a decimal point whatever the
+                // device's language. Text that does not parse gives 0, which shows at once.
+                float.TryParse(command.args[1] as string, NumberStyles.Float, CultureInfo.InvariantCulture, out cutInShowTimeSpace);
             }
             else
             {
@@ -57,7 +58,7 @@ namespace GALDARA.Talk
             if (command.args.Length > 2)
             {
                 // args[2] is the fade-out time, with the same parsing rule as the fade-in.
-                float.TryParse(command.args[2] as string, out cutInHideTimeSpace);
+                float.TryParse(command.args[2] as string, NumberStyles.Float, CultureInfo.InvariantCulture, out cutInHideTimeSpace);
             }
             else
             {
