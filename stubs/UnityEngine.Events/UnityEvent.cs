@@ -18,6 +18,7 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => calls.Add(call);
+        public void RemoveListener(UnityAction call) => calls.RemoveAll(c => c.Equals(call));
         public void Invoke() { foreach (UnityAction a in calls.ToArray()) a(); }
     }
 

@@ -113,7 +113,7 @@ namespace GALDARA.Talk
                 targetShowContent = GameMessageManager.I.GetMessage(MessageType.TextAutoDisplayTest);
                 GameMessageManager.I.OnLanguageChanged += OnLanguageChanged;
                 StartCoroutine(AutoTestMode());
-                StartCoroutine(AutoMode());
+                autoModeCoroutine = StartCoroutine(AutoMode());
                 return;
             }
             TalkSystemCommandCenter.I.AddCommandListener(TalkCommandType.CHARA_SET, ChangeCharaIconImage);
@@ -185,7 +185,7 @@ namespace GALDARA.Talk
             TalkSystemCommandCenter.I.RemoveCommandListener(TalkCommandType.VoiceOff, AudioModeOff);
 
             autoButton.OnStateChanged -= OnClickAuto;
-            audioButton.OnStateChanged -= OnClickAudio;
+            audioButton.onClick.RemoveListener(OnClickAudio);
         }
         #endregion
 
@@ -233,13 +233,15 @@ namespace GALDARA.Talk
         #endregion
         #region ====對話框控制====
         /// <summary>
-        /// Clears texts, loads box and icon images, then starts closed until MSG_START names this
-        /// box.
+        /// Clears texts and sets their colours, loads box and icon images, then starts closed until
+        /// MSG_START names this box.
         /// </summary>
         public void SetUp(string name, string boxBgPath, string iconPath, Color titleColor, Color contentColor)
         {
             titleText.text = string.Empty;
             contentText.text = string.Empty;
+            titleText.color = titleColor;
+            contentText.color = contentColor;
             clickGif.SetActiveCheck(false);
             ChangeBgImage(boxBgPath);
             ChangeCharaIconImage(iconPath);
