@@ -168,5 +168,40 @@ namespace Tests
             GameDataManager.I.Player.Save();
             Assert.Null(PlayerData.Load(0).IngameData);
         }
+
+        [Fact]
+        public void LayoutAndDirectionChangesEndAndGiveInputBackFromAnyState()
+        {
+            StartRun();
+            var models = GameMainSceneBase.I.ModelManager;
+            var ui = GameMainSceneBase.UI;
+            Assert.True(ui.IsInputEnabled());
+            // A layout index without a prefab ends that change at once, and the next change still runs.
+            bool skipped = false, reloaded = false;
+            ui.ChangeUiLayout(null, 99, true, false, () => skipped = true);
+            GameHost.Wait(1);
+            ui.ReLoadUiLayout(() => reloaded = true);
+            GameHost.Wait(GameHost.SettleSeconds);
+            Assert.True(skipped && reloaded);
+            // A closed UI (as after SetUp, before the first show) has its layout or direction changed and opens again.
+            ((UiBase)ui).Close();
+            GameHost.Wait(1);
+            reloaded = false;
+            ui.ReLoadUiLayout(() => reloaded = true);
+            GameHost.Wait(GameHost.SettleSeconds);
+            Assert.True(reloaded);
+            ((UiBase)ui).Close();
+            GameHost.Wait(1);
+            models.ReloadDirection();
+            GameHost.Wait(GameHost.SettleSeconds);
+            Assert.Equal(UiBase.UiState.Opened, ui.CurrentState);
+            // A direction change after Release, with no direction loaded, loads the new one.
+            models.Release();
+            models.ChangeDirection(null, 0, Color.black, false);
+            GameHost.Wait(GameHost.SettleSeconds);
+            Assert.NotNull(models.CurrentDirection);
+            Assert.True(ui.IsInputEnabled());
+            Assert.Empty(Engine.Exceptions);
+        }
     }
 }

@@ -16,9 +16,9 @@ namespace GALDARA.Jalvirio.Core
         /// </summary>
         public Transform ModelRoot
         {
-            // When no root is assigned in the inspector, this object's own Transform is cached and
-            // used as the root on first access.
-            get { return this.modelRoot ?? (this.modelRoot = this.GetComponent<Transform>()); }
+            // When no root is assigned in the inspector (or it was destroyed), this object's own
+            // Transform is cached and used as the root on first access.
+            get { return this.modelRoot != null ? this.modelRoot : (this.modelRoot = this.GetComponent<Transform>()); }
         }
 
         /// <summary>
@@ -310,8 +310,8 @@ namespace GALDARA.Jalvirio.Core
 			var waitUiHideOver = new WaitUntil( () =>
 			{
 				// The waits read the UI state from the static scene accessor, so a main scene UI
-				// must exist during a change.
-				return GameMainSceneBase.UI.CurrentState == UiBase.UiState.Hidden;
+				// must exist during a change. A UI that is not open yet stays Closed.
+				return GameMainSceneBase.UI.CurrentState == UiBase.UiState.Hidden || GameMainSceneBase.UI.CurrentState == UiBase.UiState.Closed;
 			});
             // UiManager表示処理待機.
 			var waitUiShowOver = new WaitUntil( () =>
@@ -334,7 +334,10 @@ namespace GALDARA.Jalvirio.Core
 			});
 
 			// 演出終了再生処理を呼び出し。（３Ｄモデルを消すタイミングを制御したく利用する.)
-			yield return this.CurrentDirection.PlayExitDirection();
+			if (this.CurrentDirection != null)
+			{
+				yield return this.CurrentDirection.PlayExitDirection();
+			}
 
 			if (hideUi)
 			{

@@ -11,8 +11,8 @@ namespace GALDARA.Jalvirio.Core
         private RectTransform uiRoot = default;
         public RectTransform UiRoot
         {
-            // Falls back to this object's own RectTransform when no root is assigned.
-            get { return this.uiRoot ?? (this.uiRoot = this.GetComponent<RectTransform>()); }
+            // Falls back to this object's own RectTransform when no root is assigned (or it was destroyed).
+            get { return this.uiRoot != null ? this.uiRoot : (this.uiRoot = this.GetComponent<RectTransform>()); }
         }
 
         public RectTransform DialogRoot
@@ -25,7 +25,7 @@ namespace GALDARA.Jalvirio.Core
 		public Canvas UiCanvas
 		{
 			// The canvas is looked up on UiRoot, not necessarily on this component itself.
-			get { return this.uiCanvas ?? (this.uiCanvas = this.UiRoot.GetComponent<Canvas>()); }
+			get { return this.uiCanvas != null ? this.uiCanvas : (this.uiCanvas = this.UiRoot.GetComponent<Canvas>()); }
 		}
 		/// <summary>
 		/// フェードレイアー。
@@ -119,8 +119,8 @@ namespace GALDARA.Jalvirio.Core
             this.Prepare();
             this.PrepareLayoutData(ref firstLayoutEnumIndex);
 
-            // If the prefab slot is empty, LoadUiLayout never invokes its callback, so this wait
-            // never ends.
+            // If the prefab slot is empty, LoadUiLayout hands back null and the check below logs
+            // it.
             yield return this.LoadUiLayoutAsync(firstLayoutEnumIndex, loadedLayout =>
             {
                 this.CurrentUiLayout = loadedLayout;
@@ -297,9 +297,8 @@ namespace GALDARA.Jalvirio.Core
         /// </summary>
         public virtual bool IsInputEnabled()
         {
-            // Returns the blocking state of UI input, so true here means the UI input block is
-            // active.
-            return GameInputManager.IsValid && GameInputManager.I.IsBlocking(InputBlockType.Ui);
+            // True while no UI input block is active.
+            return !GameInputManager.IsValid || !GameInputManager.I.IsBlocking(InputBlockType.Ui);
         }
 
         /// <summary>
@@ -327,7 +326,7 @@ namespace GALDARA.Jalvirio.Core
 
         protected void LoadUiLayout(int uiLayoutEnumIndex, Action<UiLayoutBase> onLoaded = null)
         {
-            // An empty slot is skipped silently and onLoaded is never called.
+            // An empty slot hands back null.
             if (this.uiLayoutPrefabs[uiLayoutEnumIndex])
             {
                 var loadedLayout = this.uiLayoutPrefabs[uiLayoutEnumIndex].gameObject.InstantiateGetComponent<UiLayoutBase>(this.UiRoot, true);
@@ -336,6 +335,10 @@ namespace GALDARA.Jalvirio.Core
                 loadedLayout.CacheCanvas.worldCamera = this.CachedCanvas.worldCamera;
 
                 onLoaded.InvokeIfNotNull(loadedLayout);
+            }
+            else
+            {
+                onLoaded.InvokeIfNotNull(null);
             }
         }
 
@@ -349,8 +352,7 @@ namespace GALDARA.Jalvirio.Core
                 isUiStyleLoaded = true;
             });
 
-            // Loading is synchronous, so this wait only ever spans a frame when the callback has
-            // already fired; an empty slot makes it wait forever.
+            // Loading is synchronous, so the callback has already fired when this wait starts.
             yield return new WaitUntil(() =>
             {
                 return isUiStyleLoaded;
@@ -383,17 +385,22 @@ namespace GALDARA.Jalvirio.Core
         /// <param name="onComplete">結果通知のコールバック</param>
         public virtual IEnumerator ChangeUiLayoutAsync(SetupParam param, int layoutEnumIndex, bool uiFade = true, bool skipExitDirection = false, Action onComplete = null, IEnumerator onLayoutSwitch = null)
         {
+            // An invalid index or an empty slot still invokes onComplete, as the direction change
+            // does; the frame waited first lets ChangeUiLayout store the coroutine it clears.
             if (layoutEnumIndex < 0 || layoutEnumIndex >= this.uiLayoutPrefabs.Length)
             {
-                // Unlike the direction change, an invalid index exits without invoking onComplete
-                // and does not clear changeUiLayoutCoroutine, so later ChangeUiLayout calls are
-                // ignored.
+                yield return null;
+                this.changeUiLayoutCoroutine = null;
+                onComplete.InvokeIfNotNull();
                 yield break;
             }
 
             // 指定されたアニメーターが空だったら早期リターン.
             if (this.uiLayoutPrefabs[layoutEnumIndex] == null)
             {
+                yield return null;
+                this.changeUiLayoutCoroutine = null;
+                onComplete.InvokeIfNotNull();
                 yield break;
             }
 
@@ -456,16 +463,15 @@ namespace GALDARA.Jalvirio.Core
             this.SetInputEnabled(true);
             onComplete.InvokeIfNotNull();
 
-            // Cleared only on the success path; an early exit leaves further change requests
-            // blocked.
             this.changeUiLayoutCoroutine = null;
         }
 
         protected virtual IEnumerator DropLayout(bool uiFade = true, bool skipExitDirection = false)
         {
+            // A UI that is not open yet stays Closed, which HideAllUI leaves as it is.
             var waitUiHideOver = new WaitUntil(() =>
             {
-                return CurrentState == UiState.Hidden;
+                return CurrentState == UiState.Hidden || CurrentState == UiState.Closed;
             });
 
             this.SetInputEnabled(false);
@@ -479,8 +485,6 @@ namespace GALDARA.Jalvirio.Core
             // ＵＩの非表示.
             this.HideAllUI(uiFade);
 
-            // Waits for the Hidden state specifically, so this never finishes if the UI starts out
-            // Closed, because HideAllUI returns at once in that case.
             yield return waitUiHideOver;
 
             // 動的に読みこんでいる方を演出込みで破棄.
