@@ -125,7 +125,10 @@ namespace GALDARA.Jalvirio.Core
             self = arr;
         }
 
-        public static void Relength<T>(this T[] self, int size)
+        /// <summary>
+        /// Only self is used: it is replaced by a copy of the given length, cut or padded with defaults.
+        /// </summary>
+        public static void Relength<T>(this T[] array, ref T[] self, int size)
         {
             if (size == self.Length)
             {

@@ -94,7 +94,7 @@ namespace GALDARA.Jalvirio.Core
 
             // Stops any running tween without running its OnComplete, so a stale callback cannot
             // reset the state after this fade begins.
-            DOTween.Kill(tweener, false);
+            tweener?.Kill(false);
 
             tweener = fadeImage.DOFade(1f, duration)
                 .SetEase(ease)
@@ -133,9 +133,10 @@ namespace GALDARA.Jalvirio.Core
             maskImage.color = Color.white;
             maskImage.SetEnableCheck(true);
             fadeImage.color = maskFades[maskFadeType].FadeColor;
+            fadeImage.SetEnableCheck(true);
             // The sprite must not be null here, because its rect gives the start size.
             maskImage.rectTransform.sizeDelta = maskImage.sprite.rect.size * MaskScale;
-            DOTween.Kill(tweener, false);
+            tweener?.Kill(false);
             // The mask shrinks to zero, which covers the screen with the fade colour.
             var maskImageSize = Vector2.zero;
             tweener = maskImage.rectTransform.DOSizeDelta(maskImageSize, duration)
@@ -171,7 +172,7 @@ namespace GALDARA.Jalvirio.Core
             {
                 case State.ColorFade:
                     fadeImage.SetColorA(1f);
-                    DOTween.Kill(tweener, false);
+                    tweener?.Kill(false);
                     tweener = fadeImage.DOFade(0f, duration)
                         .SetEase(ease)
                         .OnStart(() =>
@@ -199,7 +200,7 @@ namespace GALDARA.Jalvirio.Core
                     // Starts from the fully covered size, then grows the mask back out to twice
                     // the sprite size.
                     maskImage.rectTransform.sizeDelta = Vector2.zero;
-                    DOTween.Kill(tweener, false);
+                    tweener?.Kill(false);
                     var maskImageSize = maskImage.sprite.rect.size * MaskScale;
                     tweener = maskImage.rectTransform.DOSizeDelta(maskImageSize, duration)
                         .SetEase(ease)

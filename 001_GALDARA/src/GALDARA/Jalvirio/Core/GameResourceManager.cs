@@ -106,8 +106,8 @@ namespace GALDARA.Jalvirio.Core
             if (targetImage != null)
                 targetImage.SetEnableCheck(false);
 
-            // SetSprite will throw on a null sprite unless sizeApply is NativeSize, so the path
-            // must point to an existing sprite.
+            // SetSprite will throw on a null sprite with WithHeight or WithWidth, so those need
+            // the path to point to an existing sprite.
             LoadSprite(resourcePath, (sprite) =>
             {
                 SetSprite(targetImage, sprite, sizeApply);
@@ -129,10 +129,10 @@ namespace GALDARA.Jalvirio.Core
             // 縦と横の比率を取得する
             float _rate = 1f;
 
-            // The ratio is height over width. For a 200x100 sprite it is 0.5, so WithHeight turns
-            // a width of 300 into a height of 600, and WithWidth turns a height of 100 into a
-            // width of 50.
-            if (sizeApply != SpriteSizeApply.NativeSize)
+            // The ratio is height over width, read only for the sizes that use it. For a 200x100
+            // sprite it is 0.5, so WithHeight turns a width of 300 into a height of 150, and
+            // WithWidth turns a height of 100 into a width of 200.
+            if (sizeApply == SpriteSizeApply.WithHeight || sizeApply == SpriteSizeApply.WithWidth)
                 _rate = targetSprite.textureRect.height / targetSprite.textureRect.width;
 
             // 元の大きさに引き伸ばす値を設定する
@@ -142,10 +142,10 @@ namespace GALDARA.Jalvirio.Core
                     targetImage.SetNativeSize();
                     break;
                 case SpriteSizeApply.WithHeight:
-                    targetImage.rectTransform.sizeDelta = new Vector2(targetImage.rectTransform.sizeDelta.x, (targetImage.rectTransform.sizeDelta.x / _rate));
+                    targetImage.rectTransform.sizeDelta = new Vector2(targetImage.rectTransform.sizeDelta.x, (targetImage.rectTransform.sizeDelta.x * _rate));
                     break;
                 case SpriteSizeApply.WithWidth:
-                    targetImage.rectTransform.sizeDelta = new Vector2(targetImage.rectTransform.sizeDelta.y * _rate, targetImage.rectTransform.sizeDelta.y);
+                    targetImage.rectTransform.sizeDelta = new Vector2(targetImage.rectTransform.sizeDelta.y / _rate, targetImage.rectTransform.sizeDelta.y);
                     break;
             }
         }

@@ -150,8 +150,7 @@ namespace GALDARA.Jalvirio.Core
 		/// <param name="onLoaded"></param>
 		public void LoadSubScene(GameSceneType targetSceneType, ChangeSceneData changeSceneData = null, bool isFade = true, Action onLoaded = null)
 		{
-			// No duplicate check is done here, so loading a sub scene that is already open makes
-			// loadedSceneDic.Add throw.
+			// A sub scene that is already open is rejected with a warning in LoadSubSceneAsync.
 			if (this.IsLoading) {
 				return;
 			}
@@ -206,7 +205,9 @@ namespace GALDARA.Jalvirio.Core
 			}
 
 			// 顯示Scene
-			yield return CurrentMainScene.OpenScene();
+			if (CurrentMainScene != null) {
+				yield return CurrentMainScene.OpenScene();
+			}
 
 			// Fader Hide
 			isFadeOver = false;
@@ -221,8 +222,15 @@ namespace GALDARA.Jalvirio.Core
 		// 加載輔助場景
 		private IEnumerator LoadSubSceneAsync(GameSceneType targetSceneType, ChangeSceneData changeSceneData, bool isFade, Action onLoaded = null)
 		{
+			if (GetLoadedScene (targetSceneType) != null) {
+				Debug.LogWarningFormat ("[GameSceneManager - LoadSubSceneAsync] The target scene ({0}) has loaded ! ", targetSceneType.ToString());
+				yield break;
+			}
+
 			// A failed sub scene also clears IsLoading inside LoadSceneAsync, and this method then
-			// carries on to the fade hide.
+			// carries on to the fade hide. Inside a main scene change IsLoading stays set for
+			// that change.
+			var isInChange = this.IsLoading;
 			this.IsLoading = true;
 
 			// Fader Show 
@@ -249,12 +257,14 @@ namespace GALDARA.Jalvirio.Core
 				yield return waitFade;
 			}
 
-			// IsLoading is cleared before OpenScene, so a new load may begin while the sub scene
-			// is still opening.
-			this.IsLoading = false;
+			// IsLoading is cleared before OpenScene (unless a main scene change is under way), so
+			// a new load may begin while the sub scene is still opening.
+			this.IsLoading = isInChange;
 
-			// 顯示Scene
-			yield return GetLoadedScene (targetSceneType).OpenScene ();
+			// 顯示Scene (a sub scene whose main scene is missing has been unloaded)
+			if (GetLoadedScene (targetSceneType) != null) {
+				yield return GetLoadedScene (targetSceneType).OpenScene ();
+			}
 		}
 
 		// 讀取 Unity Scene

@@ -33,6 +33,12 @@ namespace GALDARA.Jalvirio.Core
 
         private void OnDestroy()
         {
+            // A duplicate left alive by Awake neither releases nor clears the live instance.
+            if (I != this)
+            {
+                return;
+            }
+
             OnRelease();
             I = null;
         }
