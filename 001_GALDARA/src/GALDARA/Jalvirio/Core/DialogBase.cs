@@ -110,8 +110,8 @@ namespace GALDARA.Jalvirio.Core
                 return false;
 
             // The manager only updates focus bookkeeping here, and both the open and the close are
-            // done directly below.
-            if (GameUiManager.IsValid) { GameUiManager.I.SwitchFocuseDialog(this, switchToDialog, onComplete); }
+            // done directly below; onComplete goes to the close alone, so it runs once.
+            if (GameUiManager.IsValid) { GameUiManager.I.SwitchFocuseDialog(this, switchToDialog, null); }
             switchToDialog.BaseOpen();  // マネージャを経由せずに起動する
             return base.Close(onComplete); // マネージャを経由せずに閉じる
         }
@@ -127,7 +127,8 @@ namespace GALDARA.Jalvirio.Core
             if (CachedCanvas == null || CurrentState != UiState.Opened)
                 return false;
 
-            if (GameUiManager.IsValid) { GameUiManager.I.ReleaseFocuseDialog(uiCloseBehavior, this, onComplete, backToDialogType); }   // Dialogなら自分の登録情報を解除して終了する
+            // onComplete goes to the close alone, so it runs once, when the close ends.
+            if (GameUiManager.IsValid) { GameUiManager.I.ReleaseFocuseDialog(uiCloseBehavior, this, null, backToDialogType); }   // Dialogなら自分の登録情報を解除して終了する
             return base.Close(onComplete);
         }
     }

@@ -37,8 +37,8 @@ namespace GALDARA.Jalvirio.Core
 		[SerializeField] GameCommonSymbol symbol;
 		[SerializeField] GameCommonFader fader;
 
-		public GameCommonSymbol Symbol => symbol ?? (symbol = GetComponentInChildren<GameCommonSymbol>());
-		public GameCommonFader Fader => fader ?? (fader = GetComponentInChildren<GameCommonFader>());
+		public GameCommonSymbol Symbol => symbol != null ? symbol : (symbol = GetComponentInChildren<GameCommonSymbol>());
+		public GameCommonFader Fader => fader != null ? fader : (fader = GetComponentInChildren<GameCommonFader>());
 
 		private Stack<DialogBase> dialogStack;
 
@@ -195,10 +195,11 @@ namespace GALDARA.Jalvirio.Core
 		/// </summary>
 		public void SwitchFocuseDialog(DialogBase releaseDialog, DialogBase switchToDialog, Action onComplete)
 		{
-			// Only the dialog that holds focus can hand it over. onComplete is not invoked here.
+			// Only the dialog that holds focus can hand it over.
 			if (FocusedDialog != releaseDialog || FocusedDialog == null) return;
 
 			FocusedDialog = switchToDialog;
+			onComplete.InvokeIfNotNull();
 		}
 
 		/// <summary>フォーカスされている画面を解除する</summary>
@@ -209,10 +210,11 @@ namespace GALDARA.Jalvirio.Core
 		{
 			if (FocusedDialog != releaseDialog || FocusedDialog == null) return;
 
-			// With an empty stack, focus is just cleared and onComplete is not invoked.
+			// With an empty stack, focus is just cleared.
 			if (dialogStack.Count == 0)
 			{
 				FocusedDialog = null;
+				onComplete.InvokeIfNotNull();
 				return;
 			}
 
@@ -229,9 +231,9 @@ namespace GALDARA.Jalvirio.Core
 				}
 				case DialogBase.UiCloseBehavior.BackTo:
 				{
-					// Dialogs popped above the first one of backToDialogType leave the stack
-					// without being shown. If none matches, the stack ends empty and nothing is
-					// focused.
+					// Dialogs popped above the first one of backToDialogType are closed and
+					// destroyed as in CloseAll. If none matches, the stack ends empty and nothing
+					// is focused.
 					var isFoundDialog = false;
 					while (dialogStack.Count != 0)
 					{
@@ -242,6 +244,11 @@ namespace GALDARA.Jalvirio.Core
 							FocusedDialog = frontDialog;
 							isFoundDialog = true;
 							break;
+						}
+						var skippedDialog = frontDialog;
+						if (skippedDialog.Close(() => Destroy(skippedDialog.gameObject)) == false)
+						{
+							Destroy(skippedDialog.gameObject);
 						}
 					}
 
@@ -255,7 +262,9 @@ namespace GALDARA.Jalvirio.Core
 				case DialogBase.UiCloseBehavior.CloseAll:
 				{
 					// Each stacked dialog is destroyed from its close callback, or at once when
-					// Close returns false.
+					// Close returns false; the released dialog closes itself, so nothing is
+					// focused.
+					FocusedDialog = null;
 					while (dialogStack.Count != 0)
 					{
 						frontDialog = dialogStack.Pop();

@@ -48,9 +48,9 @@ namespace GALDARA.Jalvirio.Core
         /// </summary>
         public RectTransform CachedRectTrans
         {
-            // ?? tests for a true null rather than Unity's destroyed-object equality, so a
-            // destroyed cached component is not looked up again.
-            get { return cachedRectTrans ?? (cachedRectTrans = this.transform as RectTransform); }
+            // != null follows Unity's null rules, so an unassigned or destroyed cached component is
+            // looked up again.
+            get { return cachedRectTrans != null ? cachedRectTrans : (cachedRectTrans = this.transform as RectTransform); }
         }
 
         /// <summary>
@@ -58,7 +58,7 @@ namespace GALDARA.Jalvirio.Core
         /// </summary>
         public Canvas CachedCanvas
         {
-            get { return cachedCanvas ?? (cachedCanvas = this.GetComponent<Canvas>()); }
+            get { return cachedCanvas != null ? cachedCanvas : (cachedCanvas = this.GetComponent<Canvas>()); }
         }
 
         /// <summary>
@@ -66,7 +66,7 @@ namespace GALDARA.Jalvirio.Core
         /// </summary>
         public CanvasGroup CachedCanvasGroup
         {
-            get { return cachedCanvasGroup ?? (cachedCanvasGroup = this.GetComponent<CanvasGroup>()); }
+            get { return cachedCanvasGroup != null ? cachedCanvasGroup : (cachedCanvasGroup = this.GetComponent<CanvasGroup>()); }
         }
 
         /// <summary>
@@ -256,11 +256,9 @@ namespace GALDARA.Jalvirio.Core
                     {
                         GameObject.Destroy(this.gameObject);
                     }
-                    break;
+                    return true;
             }
 
-            // The Hidden path also reaches this return, so it reports false even though the UI was
-            // closed.
             return false;
         }
 
@@ -328,8 +326,9 @@ namespace GALDARA.Jalvirio.Core
                 return false;
             }
 
-            // Unlike Close, no OnHide hook is called here before the movement starts.
+            // As in Close, the hook runs before the movement starts.
             this.CurrentState = UiState.Hidding;
+            this.OnHide();
 
             return this.uiMovementBase.Hide(() =>
             {

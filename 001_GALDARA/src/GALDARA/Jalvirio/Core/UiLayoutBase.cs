@@ -21,7 +21,7 @@ namespace GALDARA.Jalvirio.Core
 		/// </summary>
 		public RectTransform CacheTransform
 		{
-			get { return this.cacheTransform ?? (this.cacheTransform = this.GetComponent<RectTransform>()); }
+			get { return this.cacheTransform != null ? this.cacheTransform : (this.cacheTransform = this.GetComponent<RectTransform>()); }
 		}
         /// <summary>
         /// キャッシュしたCanvasコンポーネント。
@@ -30,7 +30,7 @@ namespace GALDARA.Jalvirio.Core
         private Canvas cacheCanvas = default;
 		public Canvas CacheCanvas
         {
-            get { return this.cacheCanvas ?? (this.cacheCanvas = this.GetComponent<Canvas>()); }
+            get { return this.cacheCanvas != null ? this.cacheCanvas : (this.cacheCanvas = this.GetComponent<Canvas>()); }
         }
 
 		[SerializeField]
@@ -101,11 +101,11 @@ namespace GALDARA.Jalvirio.Core
             this.param = param;
 
             // Stretches the layout to fill its parent exactly, with zero offsets on every side.
-            this.cacheTransform.anchorMin = Vector2.zero;
-            this.cacheTransform.anchorMax = Vector2.one;
+            this.CacheTransform.anchorMin = Vector2.zero;
+            this.CacheTransform.anchorMax = Vector2.one;
 
-            this.cacheTransform.offsetMin = Vector2.zero;
-            this.cacheTransform.offsetMax = Vector2.zero;
+            this.CacheTransform.offsetMin = Vector2.zero;
+            this.CacheTransform.offsetMax = Vector2.zero;
 
             // Binds to the shared notification center created by SceneUiManagerBase.SetUp.
             this.UiEventNotificationCenter = Core.UiEventNotificationCenter.I;

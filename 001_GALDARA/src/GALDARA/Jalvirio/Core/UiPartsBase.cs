@@ -33,8 +33,8 @@ namespace GALDARA.Jalvirio.Core
         Dictionary<string, UiEventNotificationCenter.OnNotification> partsEventDic;
 
         /// <summary>
-        /// Listeners are registered from this array once in SetUp, after which the backing field is
-        /// set to null, so overrides should return the data they want registered.
+        /// Listeners are registered from this array in SetUp, after which the backing field is
+        /// emptied, so overrides should return the data they want registered.
         /// </summary>
         protected virtual UiEventData[] partsCustomEventDatas { get; private set; } = new UiEventData[0];
 
@@ -72,14 +72,16 @@ namespace GALDARA.Jalvirio.Core
 
         void SetUpPartsEventDic()
         {
+            if (partsEventDic == null) partsEventDic = new Dictionary<string, UiEventNotificationCenter.OnNotification>();
             foreach(var customEventData in partsCustomEventDatas)
             {
                 UiEventNotificationCenter.I.AddEventListener(customEventData.eventKey, customEventData.targetMethod);
+                partsEventDic[customEventData.eventKey] = customEventData.targetMethod;
             }
 
-            // Cleared after registration so that a second SetUp does not register the same
-            // listeners twice, and a getter-only override gets nulled here too.
-            partsCustomEventDatas = null;
+            // Emptied after registration; a getter-only override is not affected, and the
+            // center keeps a listener once however often SetUp runs.
+            partsCustomEventDatas = new UiEventData[0];
         }
 
         protected virtual void OnDestroy()
@@ -89,8 +91,7 @@ namespace GALDARA.Jalvirio.Core
             // 登録しているイベントの解除
             if (partsEventDic != null)
             {
-                // Only entries in partsEventDic are removed here, and the listeners added in
-                // SetUpPartsEventDic are not recorded in it.
+                // SetUpPartsEventDic records each listener it adds in partsEventDic.
                 foreach (var item in partsEventDic)
                 {
                     UiEventNotificationCenter.I.RemoveEventListener(item.Key, item.Value);

@@ -20,9 +20,8 @@ namespace GALDARA.Jalvirio.Core
             base.Awake();
             // Each click flips the state, which then swaps the sprite and raises OnStateChanged.
             this.onClick.AddListener(() => SetState(!this.stateValue));
-            // The early return in SetState makes this call do nothing, so the sprite set in the
-            // scene stays until the first change.
-            SetState(stateValue);
+            // SetState returns early for the same value, so the state's sprite is put in place here.
+            this.image.sprite = stateValue ? this.enableStateSprite : this.disableStateSprite;
         }
 
         public void SetState(bool value)

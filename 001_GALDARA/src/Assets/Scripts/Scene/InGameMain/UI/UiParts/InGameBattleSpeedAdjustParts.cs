@@ -80,8 +80,9 @@ namespace Assets.Scripts.Scene.InGameMain.UI.UiParts
         /// <summary>
         /// Leaves the game at normal speed if this part goes away mid-battle.
         /// </summary>
-        private void OnDestroy()
+        protected override void OnDestroy()
         {
+            base.OnDestroy();
             ClearAndBlockSpeed();
         }
         void OnBattleStart(UiEventNotification notification)
