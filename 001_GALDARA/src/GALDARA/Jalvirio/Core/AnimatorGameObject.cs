@@ -711,7 +711,7 @@ namespace GALDARA.Jalvirio.Core
         {
             if (loopSeFadeInTweener != null)
             {
-                DOTween.Kill(loopSeFadeInTweener);
+                loopSeFadeInTweener.Kill();
                 loopSeFadeInTweener = null;
             }
 
@@ -740,7 +740,7 @@ namespace GALDARA.Jalvirio.Core
         {
             if (seFadeInTweener != null)
             {
-                DOTween.Kill(seFadeInTweener);
+                seFadeInTweener.Kill();
                 seFadeInTweener = null;
             }
 
@@ -755,7 +755,7 @@ namespace GALDARA.Jalvirio.Core
         {
             if (seFadeInTweener != null)
             {
-                DOTween.Kill(seFadeInTweener);
+                seFadeInTweener.Kill();
                 seFadeInTweener = null;
             }
 

@@ -12,38 +12,38 @@ namespace GALDARA.Jalvirio.Core
         [SerializeField]
         private GameMessageManager messageManager;
         /// <summary>
-        /// The ?? test works on the C# reference, not Unity's overloaded null check, so a destroyed
-        /// manager that is still assigned is returned rather than searched for again.
+        /// The != test follows Unity's null rules, so an unassigned or destroyed manager is
+        /// searched for again.
         /// </summary>
-        public GameMessageManager Message => messageManager ?? (messageManager = GetComponentInChildren<GameMessageManager>());
+        public GameMessageManager Message => messageManager != null ? messageManager : (messageManager = GetComponentInChildren<GameMessageManager>());
 
         [SerializeField]
         private GameResourceManager resourceManager;
-        public GameResourceManager Resource => resourceManager ?? (resourceManager = GetComponentInChildren<GameResourceManager>());
+        public GameResourceManager Resource => resourceManager != null ? resourceManager : (resourceManager = GetComponentInChildren<GameResourceManager>());
 
         [SerializeField]
         private GameSceneManager sceneManager;
-        public GameSceneManager Scene => sceneManager ?? (sceneManager = GetComponentInChildren<GameSceneManager>());
+        public GameSceneManager Scene => sceneManager != null ? sceneManager : (sceneManager = GetComponentInChildren<GameSceneManager>());
 
         [SerializeField]
         private GameSoundManager soundManager;
-        public GameSoundManager Sound => soundManager ?? (soundManager = GetComponentInChildren<GameSoundManager>());
+        public GameSoundManager Sound => soundManager != null ? soundManager : (soundManager = GetComponentInChildren<GameSoundManager>());
 
         [SerializeField]
         private GameUiManager uiManager;
-        public GameUiManager Ui => uiManager ?? (uiManager = GetComponentInChildren<GameUiManager>());
+        public GameUiManager Ui => uiManager != null ? uiManager : (uiManager = GetComponentInChildren<GameUiManager>());
 
         [SerializeField]
         private GameYielderManager yielderManager;
-        public GameYielderManager Yielder => yielderManager ?? (yielderManager = GetComponentInChildren<GameYielderManager>());
+        public GameYielderManager Yielder => yielderManager != null ? yielderManager : (yielderManager = GetComponentInChildren<GameYielderManager>());
 
         [SerializeField]
         private GameInputManager inputManager;
-        public GameInputManager Input => inputManager ?? (inputManager = GetComponentInChildren<GameInputManager>());
+        public GameInputManager Input => inputManager != null ? inputManager : (inputManager = GetComponentInChildren<GameInputManager>());
 
         [SerializeField]
         private GameDataManagerBase dataManager;
-        public GameDataManagerBase Data => dataManager ?? (dataManager = GetComponentInChildren<GameDataManagerBase>());
+        public GameDataManagerBase Data => dataManager != null ? dataManager : (dataManager = GetComponentInChildren<GameDataManagerBase>());
 
         public GameSetting.Message.Language SystemLanguage { get; private set; }
 

@@ -15,7 +15,7 @@ namespace GALDARA.Jalvirio.Core
     {
         [SerializeField]
         private StandaloneInputModule inputModule;
-        public StandaloneInputModule InputModule => inputModule ?? (inputModule = GetComponent<StandaloneInputModule>());
+        public StandaloneInputModule InputModule => inputModule != null ? inputModule : (inputModule = GetComponent<StandaloneInputModule>());
 
         /// <summary>
         /// 入力をブロックしている対象ごとのカウンター

@@ -20,8 +20,9 @@ namespace GALDARA.Jalvirio.Core
             base.Awake();
             // Each click flips the state, which then swaps the sprite and raises OnStateChanged.
             this.onClick.AddListener(() => SetState(!this.stateValue));
-            // SetState returns early for the same value, so the state's sprite is put in place here.
+            // SetState returns early for the same value, so the state's sprite is put in place first.
             this.image.sprite = stateValue ? this.enableStateSprite : this.disableStateSprite;
+            SetState(stateValue);
         }
 
         public void SetState(bool value)
