@@ -147,20 +147,18 @@ namespace DG.Tweening
         }
 
         /// <summary>Completes all animations</summary>
-        public static T DOInvertById<T>(this T src, string id) where T : Component
+        public static T DOCompleteAllById<T>(this T src, string id) where T : Component
         {
             foreach (DOTweenAnimation anim in src.GetComponents<DOTweenAnimation>()) {
-                // Despite the name, this completes the tweens; it does not invert them.
                 if (anim.id == id) anim.tween.Complete();
             }
             return src;
         }
 
         /// <summary>Rewinds all animations</summary>
-        public static T DORewindAndPlayNextById<T>(this T src, string id) where T : Component
+        public static T DORewindById<T>(this T src, string id) where T : Component
         {
             foreach (DOTweenAnimation anim in src.GetComponents<DOTweenAnimation>()) {
-                // Only rewinds; nothing is played afterwards.
                 if (anim.id == id) anim.tween.Rewind();
             }
             return src;

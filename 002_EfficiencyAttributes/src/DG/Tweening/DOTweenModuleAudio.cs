@@ -10,16 +10,16 @@ namespace DG.Tweening
     {
         #region Tweeners
         #region Audio
-        /// <summary>Delo un fade a this AudioSource</summary>
-        /// <param name="endValue">Valore a cui arrivare</param><param name="duration">Durata del tween</param>
+        /// <summary>Tweens this AudioSource's volume to the given value</summary>
+        /// <param name="endValue">The end value to reach</param><param name="duration">The duration of the tween</param>
         public static Tweener DOFade(this AudioSource target, float endValue, float duration)
         {
             // Volume has no clamping here; the tween writes endValue as given on every update.
             return DOTween.To(() => target.volume, x => target.volume = x, endValue, duration).SetTarget(target);
         }
 
-        /// <summary>Delo un pitch a this AudioSource</summary>
-        /// <param name="endValue">Valore a cui arrivare</param><param name="duration">Durata del tween</param>
+        /// <summary>Tweens this AudioSource's pitch to the given value</summary>
+        /// <param name="endValue">The end value to reach</param><param name="duration">The duration of the tween</param>
         public static Tweener DOPitch(this AudioSource target, float endValue, float duration)
         {
             return DOTween.To(() => target.pitch, x => target.pitch = x, endValue, duration).SetTarget(target);
