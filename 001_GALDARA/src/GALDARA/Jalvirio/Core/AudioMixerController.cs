@@ -26,7 +26,7 @@ namespace GALDARA.Jalvirio.Core
 
         public AudioMixerController()
         {
-            audioMixer = Resources.Load<AudioMixer>("Sound/Main");
+            audioMixer = Resources.Load<AudioMixer>(AudioMixerPath);
             if (audioMixer != null)
             {
                 // ここから各グループ情報を取得
@@ -37,7 +37,7 @@ namespace GALDARA.Jalvirio.Core
                 SeEnvironmentGroupController = AudioMixerGroupController.Create(GetAudioMixerGroup("Master/SE_Group/Environment"));
                 VoiceMixGroupController = AudioMixerGroupController.Create(GetAudioMixerGroup("Master/Voice_Group/Voice"));
                 // スナップショット情報を取得
-                var snapShotNames = System.Enum.GetNames(typeof(SnapShot));
+                var snapShotNames = Enum.GetNames(typeof(SnapShot));
                 snapShots = new AudioMixerSnapshot[snapShotNames.Length];
                 for (int i = 0; i < snapShotNames.Length; i++)
                 {
@@ -127,11 +127,11 @@ namespace GALDARA.Jalvirio.Core
             /// <summary>
             /// インスタンス作成
             /// </summary>
-            /// <param name="audioMixerController"></param>
+            /// <param name="audioMixerGroup"></param>
             /// <returns></returns>
-            public static AudioMixerBgmGroupController Create(AudioMixerGroup audioMixerController)
+            public static AudioMixerBgmGroupController Create(AudioMixerGroup audioMixerGroup)
             {
-                return new AudioMixerBgmGroupController(audioMixerController);
+                return new AudioMixerBgmGroupController(audioMixerGroup);
             }
 
             AudioMixerBgmGroupController(AudioMixerGroup audioMixerGroup)
@@ -272,7 +272,7 @@ namespace GALDARA.Jalvirio.Core
                 currentPlayRequest = null;
             }
 
-            IEnumerator FadeOutCurrentBGM(AudioSource targetSource, float fadeOutDuration, bool currentToSub, System.Action fadeOutCompleted = null)
+            IEnumerator FadeOutCurrentBGM(AudioSource targetSource, float fadeOutDuration, bool currentToSub, Action fadeOutCompleted = null)
             {
                 if (targetSource == null) { yield break; }
                 var fadeTimer = 0f;
@@ -296,7 +296,7 @@ namespace GALDARA.Jalvirio.Core
                 fadeOutCompleted.InvokeIfNotNull();
             }
 
-            IEnumerator FadeInCurrentBGM(AudioSource targetSource, float fadeInDuration, bool currentToSub, float volume, System.Action fadeOutCompleted = null)
+            IEnumerator FadeInCurrentBGM(AudioSource targetSource, float fadeInDuration, bool currentToSub, float volume, Action fadeInCompleted = null)
             {
                 if (targetSource == null) { yield break; }
 
@@ -345,11 +345,11 @@ namespace GALDARA.Jalvirio.Core
             /// <summary>
             /// インスタンス作成
             /// </summary>
-            /// <param name="audioMixerController"></param>
+            /// <param name="audioMixerGroup"></param>
             /// <returns></returns>
-            public static AudioMixerGroupController Create(AudioMixerGroup audioMixerController)
+            public static AudioMixerGroupController Create(AudioMixerGroup audioMixerGroup)
             {
-                return new AudioMixerGroupController(audioMixerController);
+                return new AudioMixerGroupController(audioMixerGroup);
             }
 
             AudioMixerGroupController(AudioMixerGroup audioMixerGroup)

@@ -22,7 +22,7 @@ namespace GALDARA.Jalvirio.Core
 
 				// Goes through the bool conversion of the Scene member, so a destroyed manager
 				// reads as not valid.
-				return (bool)Singleton<GameGlobalManagerBase>.I.Scene;
+				return Singleton<GameGlobalManagerBase>.I.Scene;
 			}
 		}
 
@@ -412,7 +412,7 @@ namespace GALDARA.Jalvirio.Core
 
 		// 判斷當前場景是否為輔助場景
 		private bool IsSubScene(GameSceneBase gameScene) {
-			return gameScene as GameSubSceneBase != null ? true : false;
+			return gameScene as GameSubSceneBase != null;
 		}
 
 		// 取得指定主場景的子場景陣列

@@ -21,7 +21,7 @@ namespace GALDARA.Jalvirio.Core
 
 				// Goes through the bool conversion of the Sound member, so a destroyed manager
 				// reads as not valid.
-				return (bool)Singleton<GameGlobalManagerBase>.I.Sound;
+				return Singleton<GameGlobalManagerBase>.I.Sound;
 			}
 		}
 
@@ -151,16 +151,15 @@ namespace GALDARA.Jalvirio.Core
 			float volume = bgmVolume;
 			var controller = this.audioMixerController.Bgm1MixerGroupController;
 
-			// The loading callback below still runs for NONE.
+			// The loading callback below still runs for None.
 			if (bgmId == BGM_ID.None) {
 				controller.StopBgm(1f);
 			}
 
 			SoundUtility.LoadBgmAudioData (bgmId, (BgmData targetBgmData) => {
-				var bgmClip = targetBgmData.clip;
 				// volume is captured before the load, so volume changes made during loading are
 				// not applied.
-				controller.Play(bgmClip, volume, pitch, currentToSub, fadeTime);
+				controller.Play(targetBgmData.clip, volume, pitch, currentToSub, fadeTime);
 			});
 
 		}
@@ -177,8 +176,7 @@ namespace GALDARA.Jalvirio.Core
 				return;
 			}
 
-			float volume = this.voiceVolume;
-			this.audioMixerController.VoiceMixGroupController.Play (targetSeClip, volume, pitch);
+			this.audioMixerController.VoiceMixGroupController.Play (targetSeClip, this.voiceVolume, pitch);
 		}
 
 
@@ -310,9 +308,9 @@ namespace GALDARA.Jalvirio.Core
                 Debug.LogWarningFormat("[GameSoundManager - LoadAndCacheSe] There is alrealy loaded the se! (audioId = {0})", audioId.ToString());
             }
 
-			// IDs below 2000 load as sound effects and the rest as voice. Both go into the same
-			// cache, unless the ID was unloaded before its load finished.
-			if((uint)audioId < 2000u) {
+			// IDs below VoiceEnumStartAt load as sound effects and the rest as voice. Both go into
+			// the same cache, unless the ID was unloaded before its load finished.
+			if((uint)audioId < VoiceEnumStartAt) {
 				SoundUtility.LoadSeAudioData(audioId, (targetSeData) => {
 					if (this.seReferenceDic.ContainsKey((uint)audioId)) {
 						this.loadedSeDic[(uint)audioId] = targetSeData.Clip;
@@ -376,10 +374,10 @@ namespace GALDARA.Jalvirio.Core
 			public void Init(GameObject audioSourceRoot) {
 				this.audioSourceRoot = audioSourceRoot;
 
-				freeAudioSourceStack = new Stack<AudioSource> (30);
-				busyAudioSourceList = new List<AudioSource> (30);
+				freeAudioSourceStack = new Stack<AudioSource> (AudioPoolCount);
+				busyAudioSourceList = new List<AudioSource> (AudioPoolCount);
 
-				AddAudioSource (30);
+				AddAudioSource (AudioPoolCount);
 			}
 
 			public AudioSource Get() {

@@ -20,7 +20,7 @@ namespace GALDARA.Jalvirio.Core
 			get
 			{
 				if (!GameGlobalManagerBase.IsValid()) return false;
-				return GameGlobalManagerBase.I.Ui ? true : false;
+				return GameGlobalManagerBase.I.Ui;
 			}
 		}
 

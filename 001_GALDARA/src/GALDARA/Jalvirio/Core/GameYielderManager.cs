@@ -11,7 +11,7 @@ namespace GALDARA.Jalvirio.Core
 			get
 			{
 				if (!GameGlobalManagerBase.IsValid()) return false;
-				return GameGlobalManagerBase.I.Yielder ? true : false;
+				return GameGlobalManagerBase.I.Yielder;
 			}
 		}
 

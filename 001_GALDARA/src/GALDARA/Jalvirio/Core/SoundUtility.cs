@@ -16,7 +16,7 @@ namespace GALDARA.Jalvirio.Core
         {
             // The asset path uses the enum name, so renaming an Audio_ID means renaming its asset
             // as well.
-            var audioDataPath = string.Format("Sound/SE/AudioData/{0}", audioId.ToString());
+            var audioDataPath = string.Format(AudioDataSePathFormmat, audioId.ToString());
             // Without a resource manager, onLoaded is never called, so callers should not wait on
             // it.
             if (!GameResourceManager.IsValid) { return; }
@@ -40,10 +40,10 @@ namespace GALDARA.Jalvirio.Core
         /// <param name="onLoaded"></param>
         public static void LoadBgmAudioData(BGM_ID audioId, Action<BgmData> onLoaded)
         {
-            // NONE means no BGM, so this returns without loading anything and without calling
+            // None means no BGM, so this returns without loading anything and without calling
             // onLoaded.
             if (audioId == BGM_ID.None) { return; }
-            var audioDataPath = string.Format("Sound/BGM/AudioData/{0}", audioId.ToString());
+            var audioDataPath = string.Format(AudioDataBgmPathFormat, audioId.ToString());
             if (!GameResourceManager.IsValid) { return; }
             GameResourceManager.I.LoadScriptableObjectData(audioDataPath, (BgmData audioData) =>
             {
@@ -58,7 +58,7 @@ namespace GALDARA.Jalvirio.Core
 
         public static void LoadVoiceAudioData(Audio_ID audioId, Action<AudioData> onLoaded)
         {
-            var audioDataPath = string.Format("Sound/Voice/AudioData/{0}", audioId.ToString());
+            var audioDataPath = string.Format(AudioDataVoicePathFormat, audioId.ToString());
             if (!GameResourceManager.IsValid) { return; }
             GameResourceManager.I.LoadScriptableObjectData(audioDataPath, (AudioData audioData) =>
             {
