@@ -84,7 +84,7 @@ public class PlayerController : BattleController
         {
             return;
         }
-        // Copies the stored HP onto itself through the property; kept as it appears.
+        // Copies the stored HP onto itself through the property.
         CurrentHp = GameDataManager.I.Player.IngameData.CharaData.CurrentHp;
         FixedCost = GameDataManager.I.Player.IngameData.CharaData.Cost;
         itemEffectChecker = GameDataManager.I.Player.IngameData.CharaData.HasTargetEffectItem;

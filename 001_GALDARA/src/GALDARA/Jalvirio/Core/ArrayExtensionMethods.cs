@@ -6,7 +6,7 @@ namespace GALDARA.Jalvirio.Core
 {
     public static class ArrayExtensionMethods
     {
-        #region For UUnity
+        #region For Unity
 
         /// <summary>
         /// False for null and for an empty array, so after a true result index 0 exists.

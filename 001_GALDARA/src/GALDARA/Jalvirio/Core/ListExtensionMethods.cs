@@ -8,7 +8,7 @@ namespace GALDARA.Jalvirio.Core
 {
     public static class ListExtensionMethods
     {
-        #region For UUnity
+        #region For Unity
 
         public static bool IsValid<T>(this List<T> self)
         {

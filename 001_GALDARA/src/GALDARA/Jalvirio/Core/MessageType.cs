@@ -44,29 +44,29 @@ namespace GALDARA.Jalvirio.Core
         FullScreen = 20,
         OtherSetting = 21,
         LanguageSetting = 22,
-        /// <summary>
-        /// A format key; its text is likely filled with values at runtime, so placeholders in every
-        /// language must match what the caller passes.
-        /// </summary>
         BackToTown = 23,
         SaveAndShutDown = 24,
         Back = 25,
         Yes = 26,
         No = 27,
-        /// <summary>
-        /// The three difficulty keys are consecutive (38, 39, 40), so code may reach them by adding
-        /// an offset to Difficulty_Easy; keep them adjacent and in this order.
-        /// </summary>
         Ok = 28,
         Close = 29,
         GotoDungeon = 30,
         SkipTalkDialogTitle = 31,
         SkipTalkDialogContent = 32,
+        /// <summary>
+        /// A format key; its text is filled with values at runtime, so placeholders in every
+        /// language must match what the caller passes.
+        /// </summary>
         ChapterFormat = 33,
         RestShop = 34,
         WeaponShop = 35,
         ArmorShop = 36,
         ItemShop = 37,
+        /// <summary>
+        /// The three difficulty keys are consecutive (38, 39, 40), so code may reach them by adding
+        /// an offset to Difficulty_Easy; keep them adjacent and in this order.
+        /// </summary>
         Difficulty_Easy = 38,
         Difficulty_Normal = 39,
         Difficulty_Hard = 40,
@@ -76,9 +76,6 @@ namespace GALDARA.Jalvirio.Core
         OutGameShopTitle = 44,
         OutGameShopProgress = 45,
         OutGameShopSubmit = 46,
-        /// <summary>
-        /// Last key of the opening block; new entries here go after it, below 150.
-        /// </summary>
         OutGameShopInput = 47,
         OutGameShopMaxLevel = 48,
         OutGameShopPay = 49,
@@ -89,6 +86,9 @@ namespace GALDARA.Jalvirio.Core
         OutGameItemGet = 54,
         OutGameShopAlreadyMax = 55,
         OutGameShopConfirm = 56,
+        /// <summary>
+        /// Last key of the opening block; new entries here go after it, below 150.
+        /// </summary>
         ProductVersionOpenIn = 57,
 
         /// <summary>
@@ -111,10 +111,6 @@ namespace GALDARA.Jalvirio.Core
         NextStep = 304,
         Event_Coin_Not_Enough = 305,
         StageClear = 306,
-        /// <summary>
-        /// The spelling "Faild" is part of the member name; renaming it breaks every reference to
-        /// it, though the number 307 would stay the same.
-        /// </summary>
         StageFaild = 307,
         FaildEffect = 308,
         Retire = 309,
@@ -176,10 +172,6 @@ namespace GALDARA.Jalvirio.Core
 
         Battle_Skill_Cost = 401,
         Battle_Skill_Range = 402,
-        /// <summary>
-        /// "Rang" in these two names is the spelling used in code; the values 403 and 404 identify
-        /// them, not the spelling.
-        /// </summary>
         Battle_Skill_Rang_One = 403,
         Battle_Skill_Rang_All = 404,
         Battle_Skill_UseCount = 405,
