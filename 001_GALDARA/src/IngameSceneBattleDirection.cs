@@ -161,20 +161,20 @@ public class IngameSceneBattleDirection : DirectionBase
         base.OnRelease();
     }
 
-    protected override void PrepareBackGroundStateData(ref int currentBgStateEnumType)
+    protected override void PrepareBackGroundStateData(ref int currentBgStateEnumIndex)
     {
         // Each map progress picks its own background; other values leave the given index
         // unchanged.
         switch (GameDataManager.I.Player.IngameData.CurrentProgress)
         {
             case MapProgress.One:
-                currentBgStateEnumType = (int)BgType.Bg1;
+                currentBgStateEnumIndex = (int)BgType.Bg1;
                 break;
             case MapProgress.Two:
-                currentBgStateEnumType = (int)BgType.Bg2;
+                currentBgStateEnumIndex = (int)BgType.Bg2;
                 break;
             case MapProgress.Three:
-                currentBgStateEnumType = (int)BgType.Bg3;
+                currentBgStateEnumIndex = (int)BgType.Bg3;
                 break;
         }
     }

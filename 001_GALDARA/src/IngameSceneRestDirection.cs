@@ -33,19 +33,19 @@ public class IngameSceneRestDirection : DirectionBase
     {
     }
 
-    protected override void PrepareBackGroundStateData(ref int currentBgStateEnumType)
+    protected override void PrepareBackGroundStateData(ref int currentBgStateEnumIndex)
     {
         // The background follows map progress.
         switch (GameDataManager.I.Player.IngameData.CurrentProgress)
         {
             case MapProgress.One:
-                currentBgStateEnumType = (int)BgType.Bg1;
+                currentBgStateEnumIndex = (int)BgType.Bg1;
                 break;
             case MapProgress.Two:
-                currentBgStateEnumType = (int)BgType.Bg2;
+                currentBgStateEnumIndex = (int)BgType.Bg2;
                 break;
             case MapProgress.Three:
-                currentBgStateEnumType = (int)BgType.Bg3;
+                currentBgStateEnumIndex = (int)BgType.Bg3;
                 break;
         }
     }

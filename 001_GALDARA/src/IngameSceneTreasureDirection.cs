@@ -43,20 +43,20 @@ public class IngameSceneTreasureDirection : DirectionBase
     /// <summary>
     /// Progress values other than One, Two or Three leave the passed-in index unchanged.
     /// </summary>
-    protected override void PrepareBackGroundStateData(ref int currentBgStateEnumType)
+    protected override void PrepareBackGroundStateData(ref int currentBgStateEnumIndex)
     {
         switch (GameDataManager.I.Player.IngameData.CurrentProgress)
         {
             case MapProgress.One:
-                currentBgStateEnumType = (int) BgType.Bg1;
+                currentBgStateEnumIndex = (int) BgType.Bg1;
                 break;
 
             case MapProgress.Two:
-                currentBgStateEnumType = (int) BgType.Bg2;
+                currentBgStateEnumIndex = (int) BgType.Bg2;
                 break;
 
             case MapProgress.Three:
-                currentBgStateEnumType = (int) BgType.Bg3;
+                currentBgStateEnumIndex = (int) BgType.Bg3;
                 break;
         }
     }

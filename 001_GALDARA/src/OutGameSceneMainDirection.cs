@@ -43,8 +43,8 @@ public class OutgameSceneMainDirection : DirectionBase
     {
     }
 
-    protected override void PrepareBackGroundStateData(ref int currentBgStateEnumType)
+    protected override void PrepareBackGroundStateData(ref int currentBgStateEnumIndex)
     {
-        currentBgStateEnumType = (int)BgType.Bg1;
+        currentBgStateEnumIndex = (int)BgType.Bg1;
     }
 }

@@ -81,13 +81,13 @@ public class OutgameSceneShopDirection : DirectionBase
         yield break;
     }
 
-    protected override void PrepareBackGroundStateData(ref int currentBgStateEnumType)
+    protected override void PrepareBackGroundStateData(ref int currentBgStateEnumIndex)
     {
         if (this.param is SetupParam setupParam)
         {
             // With max level 3, building index 2 at level 1 gives 2 * 4 + 1 = 9, which is
             // ArmorShop_2.
-            currentBgStateEnumType = (int)setupParam.SetupBuildingType *
+            currentBgStateEnumIndex = (int)setupParam.SetupBuildingType *
                                      (GameDataManager.I.GetMaxLevel(setupParam.SetupBuildingType) + 1)
                                      + GameDataManager.I.GetShopLevel(setupParam.SetupBuildingType);
         }

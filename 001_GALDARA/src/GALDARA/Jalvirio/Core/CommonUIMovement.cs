@@ -39,7 +39,7 @@ namespace GALDARA.Jalvirio.Core
             yield return UiPerformance(1f, 0f, ShowPos, HidePos, onComplete);
         }
 
-        protected IEnumerator UiPerformance(float startFade, float endFadeEnd, Vector2 startMovePosition, Vector2 endMovePosition,
+        protected IEnumerator UiPerformance(float startFade, float endFade, Vector2 startMovePosition, Vector2 endMovePosition,
             System.Action onComplete)
         {
             // A disabled effect counts as already finished, so the wait does not block on it.
@@ -58,7 +58,7 @@ namespace GALDARA.Jalvirio.Core
                 if (ownerUi.CachedCanvasGroup)
                 {
                     ownerUi.CachedCanvasGroup.alpha = startFade;
-                    fadeTweener = ownerUi.CachedCanvasGroup.DOFade(endFadeEnd, fadeTime).SetEase(canvasGroupFadeEaseType).OnComplete(() =>
+                    fadeTweener = ownerUi.CachedCanvasGroup.DOFade(endFade, fadeTime).SetEase(canvasGroupFadeEaseType).OnComplete(() =>
                     {
                         isFadeOver = true;
                     });

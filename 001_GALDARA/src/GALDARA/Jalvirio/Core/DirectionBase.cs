@@ -62,7 +62,7 @@ namespace GALDARA.Jalvirio.Core
         /// <summary>
         /// 表示する背景のインデックスを返却する。
         /// </summary>
-        protected abstract void PrepareBackGroundStateData(ref int currentBgStateEnumType);
+        protected abstract void PrepareBackGroundStateData(ref int currentBgStateEnumIndex);
         /// <summary>
         /// 独自の初期化処理。
         /// </summary>

@@ -14,7 +14,7 @@ namespace GALDARA.Jalvirio.Core
         [SerializeField] protected SceneUiManagerBase uiManager;
 
         [SerializeField] protected abstract GameSetting.Sound.BGM_ID sceneBGM { get; }
-        protected GameSetting.Sound.Audio_ID usedAudioList;
+        protected GameSetting.Sound.Audio_ID usedAudio;
         protected ChangeSceneData data; // 現在のシーンの情報
 
 

@@ -28,9 +28,9 @@ namespace GALDARA.Jalvirio.Core
 
 			// On a miss the stored or default value is cached, so later calls ignore a different
 			// defaultValue.
-			var num = (!saveDataInt.ContainsKey(keystr)) ? (saveDataInt[keystr] = CryptoPrefs.GetInt(keystr, defaultValue ? 1 : 0)) : (saveDataInt[keystr]);
+			var storedValue = (!saveDataInt.ContainsKey(keystr)) ? (saveDataInt[keystr] = CryptoPrefs.GetInt(keystr, defaultValue ? 1 : 0)) : (saveDataInt[keystr]);
 
-			return	(num != 0);
+			return	(storedValue != 0);
 		}
 
 		public static void SetInt(SaveData.SaveDataType key, string key2, int val)
