@@ -137,7 +137,7 @@ namespace GALDARA.Jalvirio.Core
 				}
 			}
 		
-			protected virtual System.Collections.IEnumerator CheckParticleSystemStoped()
+			protected virtual IEnumerator CheckParticleSystemStoped()
 			{
 				while (true)
 				{
@@ -169,7 +169,7 @@ namespace GALDARA.Jalvirio.Core
 			/// Ends at once, so OnAllParticleSystemsStoped is never called and the object stays
 			/// active.
 			/// </summary>
-			protected override System.Collections.IEnumerator CheckParticleSystemStoped()
+			protected override IEnumerator CheckParticleSystemStoped()
 			{
 				yield break;
 			}
@@ -198,7 +198,7 @@ namespace GALDARA.Jalvirio.Core
 			public TimerMode(EffectController owner) : base (owner)
 			{}
 
-			protected override System.Collections.IEnumerator CheckParticleSystemStoped()
+			protected override IEnumerator CheckParticleSystemStoped()
 			{
 				// Overrides the polling, so the object is disabled after effectPlayTime whether
 				// the particles have stopped or not.

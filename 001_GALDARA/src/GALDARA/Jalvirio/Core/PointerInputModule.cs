@@ -30,7 +30,7 @@ namespace GALDARA.Jalvirio.Core
         {
             if (enable)
             {
-                currentInputBlocker = (currentInputBlocker &= ~inputBlockType);
+                currentInputBlocker &= ~inputBlockType;
             }
             else
             {
@@ -109,9 +109,7 @@ namespace GALDARA.Jalvirio.Core
                     continue;
                 }
 
-                {
-                    return candidates[i];
-                }
+                return candidates[i];
             }
 
             return new RaycastResult();

@@ -64,7 +64,7 @@ namespace GALDARA.Jalvirio.Core
         {
             // False both while no direction exists and while the current one is still loading its
             // assets.
-            get { return this.CurrentDirection != null && (this.CurrentDirection as DirectionBase).IsLoadAssetsOver; }
+            get { return this.CurrentDirection != null && this.CurrentDirection.IsLoadAssetsOver; }
         }
 
         protected SetupParam param;

@@ -52,11 +52,11 @@ namespace GALDARA.Jalvirio.Core
         private MessageType contentMessage = MessageType.None;
 
         public void OpenDialog(string titleString, string contentString,
-            UiCommonDialog.ButtonType buttonType = UiCommonDialog.ButtonType.None,
+            ButtonType buttonType = ButtonType.None,
             UiBase.UiMovementBase uiMovement = null,
-            System.Action<bool> onClickYesOrNo = null,
-            System.Action onClickOk = null,
-            System.Action onComplete = null)
+            Action<bool> onClickYesOrNo = null,
+            Action onClickOk = null,
+            Action onComplete = null)
         {
             // Empty or null strings keep whatever text the previous opening left, so pass a real
             // value to clear it.
@@ -66,11 +66,11 @@ namespace GALDARA.Jalvirio.Core
             Open(UiOpenBehavior.Overlay, onComplete);
         }
         public void OpenDialog(MessageType titleMessage, MessageType contentMessage,
-            UiCommonDialog.ButtonType buttonType = UiCommonDialog.ButtonType.None,
+            ButtonType buttonType = ButtonType.None,
             UiBase.UiMovementBase uiMovement = null,
-            System.Action<bool> onClickYesOrNo = null,
-            System.Action onClickOk = null,
-            System.Action onComplete = null)
+            Action<bool> onClickYesOrNo = null,
+            Action onClickOk = null,
+            Action onComplete = null)
         {
             // Cleared first so text from an earlier opening never shows when a key is None.
             title.text = string.Empty;
@@ -82,10 +82,10 @@ namespace GALDARA.Jalvirio.Core
             InitDialog(buttonType, uiMovement, onClickYesOrNo, onClickOk);
             Open(UiOpenBehavior.Overlay, onComplete);
         }
-        private void InitDialog(UiCommonDialog.ButtonType buttonType = UiCommonDialog.ButtonType.None,
+        private void InitDialog(ButtonType buttonType = ButtonType.None,
             UiBase.UiMovementBase uiMovement = null,
-            System.Action<bool> onClickYesOrNo = null,
-            System.Action onClickOk = null)
+            Action<bool> onClickYesOrNo = null,
+            Action onClickOk = null)
         {
             // The uiMovement argument is never stored; passing null only resets the movement to
             // default settings, and a non-null value is ignored.
