@@ -68,7 +68,7 @@ public class InGameBattleLayout : UiLayoutBase
         {
             GameSoundManager.I.PlaySE(GameSetting.Sound.Audio_ID.ButtonClickYes);
         }
-        base.OnClick(((UiPartsTypeEnum)uiPartstTypeIndex).ToString() + "OnClick");
+        base.OnClick(((UiPartsTypeEnum)uiPartstTypeIndex).ToString() + UiPartsBase.OnClickFuncName);
     }
 
 }

@@ -50,7 +50,7 @@ public class InGameEventLayout : UiLayoutBase
     [EnumButton(typeof(UiPartsTypeEnum))]
     public void OnClick(int uiPartstTypeIndex)
     {
-        base.OnClick(((UiPartsTypeEnum)uiPartstTypeIndex).ToString() + "OnClick");
+        base.OnClick(((UiPartsTypeEnum)uiPartstTypeIndex).ToString() + UiPartsBase.OnClickFuncName);
     }
 
 }

@@ -51,6 +51,6 @@ public class InGameMainLayout : UiLayoutBase
     public void OnClick(int uiPartstTypeIndex)
     {
         // Handler names are the enum name plus "OnClick", so renaming a member changes the target.
-        base.OnClick(((UiPartsTypeEnum)uiPartstTypeIndex).ToString() + "OnClick");
+        base.OnClick(((UiPartsTypeEnum)uiPartstTypeIndex).ToString() + UiPartsBase.OnClickFuncName);
     }
 }

@@ -173,7 +173,7 @@ namespace GALDARA.Jalvirio.Core
 					yield return targetUiParts.SetUp(this.param, key, this.uiPartsRoot[partIndex], this.DialogRoot, Singleton<GameGlobalManagerBase>.I.Data, null);
 
 					// ＵＩパーツ登録.
-					this.UiEventNotificationCenter.AddEventListener((key + "OnClick"), _notification =>
+					this.UiEventNotificationCenter.AddEventListener((key + UiPartsBase.OnClickFuncName), _notification =>
                     {
                         targetUiParts.OnClick(_notification);
                     });
