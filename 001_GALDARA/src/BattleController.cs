@@ -52,7 +52,7 @@ public abstract class BattleController : AnimatorGameObject
     /// <summary>
     /// Replaced with a fresh instance at every turn start, so these totals last only one turn.
     /// </summary>
-    public BattleController.AdditionParam additionParam = new BattleController.AdditionParam();
+    public AdditionParam additionParam = new AdditionParam();
 
     /// <summary>
     /// 引数で指定したバフを持っているか取得
@@ -387,7 +387,7 @@ public abstract class BattleController : AnimatorGameObject
         
         // アニメーションを再生
         var attackMotionName = "Atk";
-        PlayAnimation((attackMotionName));
+        PlayAnimation(attackMotionName);
         yield return null;
         // 攻撃モーションの終了を待つ
         yield return new WaitUntil(() => IsAnimatorStatePlayOver(attackMotionName, 0.9f));
@@ -505,9 +505,7 @@ public abstract class BattleController : AnimatorGameObject
             {
                 // A charge result of 0 is read as the block having been used up on this debuff, so
                 // it is dropped.
-                var result = buffBlockController.ExcuteByCharge(1);
-                
-                if ( result == 0)
+                if (buffBlockController.ExcuteByCharge(1) == 0)
                 {
                     return;
                 }
@@ -525,18 +523,18 @@ public abstract class BattleController : AnimatorGameObject
             else
             {
                 // その組み合わせのバフがないなら追加
-                var buffController2 = gameObject.AddComponent<BuffController>();
-                buffController2.SetUp(buff, this);
-                buffDic[buff.Type] = buffController2;
+                var newBuffController = gameObject.AddComponent<BuffController>();
+                newBuffController.SetUp(buff, this);
+                buffDic[buff.Type] = newBuffController;
             }
         }
         else
         {
             // その種類のバフがないなら追加
-            var buffController2 = gameObject.AddComponent<BuffController>();
-            buffController2.SetUp(buff, this);
+            var newBuffController = gameObject.AddComponent<BuffController>();
+            newBuffController.SetUp(buff, this);
             // 自分のバフ
-            buffDic.Add(buff.Type, buffController2);
+            buffDic.Add(buff.Type, newBuffController);
         }
 
         // ダメージアップ計算対応
@@ -571,7 +569,7 @@ public abstract class BattleController : AnimatorGameObject
         }
 
         SkillValueData skillValueData = notification.args[0] as SkillValueData;
-        BattleController attackTarget = notification.args[1] as BattleController;
+        BattleController attacker = notification.args[1] as BattleController;
         BattleController damageTarget = notification.args[2] as BattleController;
 
         if (skillValueData == null || damageTarget != this)
@@ -601,7 +599,7 @@ public abstract class BattleController : AnimatorGameObject
                 // 反撃の判定
                 if (buffDic.TryGetValue(BuffData.BuffType.CounterAttack, out var bc))
                 {
-                    attackTarget.StartCoroutine(attackTarget.OnDamaged(bc.ChargeValue, new SkillValueData()
+                    attacker.StartCoroutine(attacker.OnDamaged(bc.ChargeValue, new SkillValueData()
                     {
                         Type = DamageType.Damage,
                         TargetValue = bc.ChargeValue,

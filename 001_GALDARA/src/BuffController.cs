@@ -77,13 +77,13 @@ public class BuffController : MonoBehaviour
                 {
                     holdTurn--;
                 }
-                SkillValueData skillValueData1 = new SkillValueData()
+                SkillValueData damageValue = new SkillValueData()
                 {
                     Type = DamageType.Damage,
                     SkillElementType = ElementType.None,
                     TargetValue = (int)buffData.BuffEffect
                 };
-                UiEventNotificationCenter.I.Dispatch("OnDamageAttackedEvent", (int)buffData.BuffEffect, skillValueData1, battleController);
+                UiEventNotificationCenter.I.Dispatch("OnDamageAttackedEvent", (int)buffData.BuffEffect, damageValue, battleController);
 
                 break;
             case BuffData.BuffType.Shield:
@@ -91,38 +91,38 @@ public class BuffController : MonoBehaviour
                 {
                     holdTurn--;
                 }
-                SkillValueData skillValueData2 = new SkillValueData()
+                SkillValueData shieldValue = new SkillValueData()
                 {
                     Type = DamageType.Shield,
                     SkillElementType = ElementType.None,
                     TargetValue = (int)buffData.BuffEffect
                 };
-                UiEventNotificationCenter.I.Dispatch("OnDamageAttackedEvent", (int)buffData.BuffEffect, skillValueData2, battleController);
+                UiEventNotificationCenter.I.Dispatch("OnDamageAttackedEvent", (int)buffData.BuffEffect, shieldValue, battleController);
                 break;
             case BuffData.BuffType.Heal:
                 if (holdTurn > 0)
                 {
                     holdTurn--;
                 }
-                SkillValueData skillValueData3 = new SkillValueData()
+                SkillValueData healValue = new SkillValueData()
                 {
                     Type = DamageType.Heal,
                     SkillElementType = ElementType.None,
                     TargetValue = (int)buffData.BuffEffect
                 };
-                UiEventNotificationCenter.I.Dispatch("OnDamageAttackedEvent", (int)buffData.BuffEffect, skillValueData3, battleController);
+                UiEventNotificationCenter.I.Dispatch("OnDamageAttackedEvent", (int)buffData.BuffEffect, healValue, battleController);
                 break;
             // The heal equals the turns left and is sent before the decrement, so a buff with 3
             // turns heals 3, then 2, then 1.
             case BuffData.BuffType.Reborn:
                 
-                SkillValueData skillValueData4 = new SkillValueData()
+                SkillValueData rebornHealValue = new SkillValueData()
                 {
                     Type = DamageType.Heal,
                     SkillElementType = ElementType.None,
                     TargetValue = holdTurn
                 };
-                UiEventNotificationCenter.I.Dispatch("OnDamageAttackedEvent", holdTurn, skillValueData4, battleController);
+                UiEventNotificationCenter.I.Dispatch("OnDamageAttackedEvent", holdTurn, rebornHealValue, battleController);
                 if (holdTurn > 0)
                 {
                     holdTurn--;
@@ -195,8 +195,7 @@ public class BuffController : MonoBehaviour
     /// </summary>
     public int ExcuteByCharge(int excuteValue = 1)
     {
-        var type = buffData.BuffUseType;
-        switch (type)
+        switch (buffData.BuffUseType)
         {
             case BuffData.UseType.TimeDown:
                 return excuteValue;

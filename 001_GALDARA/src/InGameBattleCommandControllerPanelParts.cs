@@ -35,7 +35,7 @@ public class InGameBattleCommandControllerPanelParts : UiPartsBase
     private Transform descriptionRoot;
 
     private bool isLocked;
-    private int currentTurnPlayerCost;
+    private int currentTurnMaxCost;
     private int currentPlayerCost;
 
     private SkillData currentSelectedSkill;
@@ -97,9 +97,9 @@ public class InGameBattleCommandControllerPanelParts : UiPartsBase
             return;
 
         playerController = notification.args[0] as PlayerController;
-        currentTurnPlayerCost = playerController.CurrentTurnMaxCost;
+        currentTurnMaxCost = playerController.CurrentTurnMaxCost;
         currentPlayerCost = playerController.CurrentTurnCost;
-        costText.text = $"{currentPlayerCost}/{currentTurnPlayerCost}";
+        costText.text = $"{currentPlayerCost}/{currentTurnMaxCost}";
         ResetUseCount();
         
         SetLock(false);
@@ -230,7 +230,7 @@ public class InGameBattleCommandControllerPanelParts : UiPartsBase
         
         // Cost is paid only when a target is confirmed. Example: 5/5 with NeedCost 2 shows 3/5.
         currentPlayerCost -= currentSelectedSkill.NeedCost;
-        costText.text = $"{currentPlayerCost}/{currentTurnPlayerCost}";
+        costText.text = $"{currentPlayerCost}/{currentTurnMaxCost}";
         for (int i = 0; i < skillDataButton.Length; i++)
         {
             skillDataButton[i].UseSkill(currentSelectedSkill,playerController.IsFreeSkillUseCountState);

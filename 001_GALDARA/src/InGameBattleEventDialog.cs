@@ -216,7 +216,7 @@ public class InGameBattleEventDialog : DialogBase
                     {
                         // 스킬 획득
                         GameDataManager.I.TryGetPlayerSkill((int)resultValue[0], out var newSkillData);
-                        if (GameDataManager.I.Player.IngameData.CharaData.SkillCanGetSkill == true)
+                        if (GameDataManager.I.Player.IngameData.CharaData.SkillCanGetSkill)
                         {
                             //빈 슬롯에 스킬 장착
                             GameDataManager.I.Player.IngameData.CharaData.LearnNewSkill(newSkillData.ID, GameDataManager.I.Player.IngameData.CharaData.GetEmptySlotPosition());
@@ -230,12 +230,12 @@ public class InGameBattleEventDialog : DialogBase
                             // The loop does not wait for the exchange dialog, so later entries
                             // apply right away and the result text shows only when that dialog's
                             // callback runs.
-                            var lastIndex = i;
+                            var resultIndex = i;
                             // If no exchange handler was passed, the skill is dropped and the
                             // callback for this entry never fires.
                             onExchangeSkill?.InvokeIfNotNull(newSkillData, () =>
                             {
-                                if (lastIndex == result.EventResults.Length - 1)
+                                if (resultIndex == result.EventResults.Length - 1)
                                 {
                                     onClickOption?.InvokeIfNotNull(result.EventResultString);
                                 }
@@ -252,7 +252,7 @@ public class InGameBattleEventDialog : DialogBase
                         // on without firing the callback.
                         if (skillDatas != null && skillDatas.Length >= 1)
                         {
-                            if (GameDataManager.I.Player.IngameData.CharaData.SkillCanGetSkill == true)
+                            if (GameDataManager.I.Player.IngameData.CharaData.SkillCanGetSkill)
                             {
                                 //빈 슬롯에 스킬 장착
                                 GameDataManager.I.Player.IngameData.CharaData.LearnNewSkill(skillDatas.First().ID, GameDataManager.I.Player.IngameData.CharaData.GetEmptySlotPosition());
@@ -263,10 +263,10 @@ public class InGameBattleEventDialog : DialogBase
                             }
                             else
                             {
-                                var lastIndex = i;
+                                var resultIndex = i;
                                 onExchangeSkill?.InvokeIfNotNull(skillDatas.First(), () =>
                                 {
-                                    if (lastIndex == result.EventResults.Length - 1)
+                                    if (resultIndex == result.EventResults.Length - 1)
                                     {
                                         onClickOption?.InvokeIfNotNull(result.EventResultString);
                                     }
@@ -284,7 +284,7 @@ public class InGameBattleEventDialog : DialogBase
                         var skillUpCandidateCount = (int)resultValue[0];
                         // A requested count above 1 upgrades random skills at once; exactly 1 lets
                         // the player pick through onSkillUp.
-                        var exchangeFlag = skillUpCandidateCount > 1;
+                        var upgradeRandomly = skillUpCandidateCount > 1;
 
                         // Capped by the number of candidates, e.g. 3 requested with 2 upgradable
                         // upgrades 2.
@@ -302,7 +302,7 @@ public class InGameBattleEventDialog : DialogBase
                         }
                         else
                         {
-                            if (exchangeFlag)
+                            if (upgradeRandomly)
                             {
                                 var randomSkills = skillUpCandidate.Random(skillUpCandidateCount);
                                 foreach (var originSkill in randomSkills)
@@ -317,12 +317,12 @@ public class InGameBattleEventDialog : DialogBase
                             }
                             else
                             {
-                                var lastIndex = i;
+                                var resultIndex = i;
                                 // Asks for one pick; as with the exchange, later entries do not
                                 // wait for this callback.
                                 onSkillUp?.InvokeIfNotNull(1, () =>
                                 {
-                                    if (lastIndex == result.EventResults.Length - 1)
+                                    if (resultIndex == result.EventResults.Length - 1)
                                     {
                                         onClickOption?.InvokeIfNotNull(result.EventResultString);
                                     }

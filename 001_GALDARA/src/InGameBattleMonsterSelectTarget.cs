@@ -38,9 +38,9 @@ public class InGameBattleMonsterSelectTarget : MonoBehaviour {
         }
 
         var pos = GameUtility.GetCanvasPos(
-            rectTransform: monsterController.transform,
+            worldTransform: monsterController.transform,
             parent: this.transform.parent as RectTransform,
-            cameraType: GameMainSceneBase.I.ModelManager.CurrentDirectionCamera,
+            worldCamera: GameMainSceneBase.I.ModelManager.CurrentDirectionCamera,
             uiCanvasCamera: GameMainSceneBase.I.UiManager.UiCanvas.worldCamera
         );
         // The marker is lifted above the monster. For example, a canvas y of 100 becomes 330.

@@ -62,7 +62,7 @@ public class InGameBattlePlayerBuffParts : UiPartsBase {
         // 第2引数にプレイヤの情報が渡ってくる
         var player = notification.args[1] as PlayerController;
         var holdTurn = (int) notification.args[2];
-        var holdMaxTurn = (int) notification.args[3];
+        var chargeValue = (int) notification.args[3];
         // Monsters' buffs come here too; IngameMonsterBuffDisplayParts shows those.
         if (player == null) {
             return;
@@ -79,7 +79,7 @@ public class InGameBattlePlayerBuffParts : UiPartsBase {
             }
 
             // Holdターン更新
-            inGameBattleBuffUnit.UpdateHoldTurn(buffData, holdTurn, holdMaxTurn);
+            inGameBattleBuffUnit.UpdateHoldTurn(buffData, holdTurn, chargeValue);
             // An existing type only gets its turns updated. This also keeps the Add below from
             // meeting a duplicate key.
             return;
@@ -91,7 +91,7 @@ public class InGameBattlePlayerBuffParts : UiPartsBase {
 
         // SetUp runs before the turn count is applied to the new unit.
         holdBuff.SetUp(buffData);
-        holdBuff.UpdateHoldTurn(buffData, holdTurn, holdMaxTurn);
+        holdBuff.UpdateHoldTurn(buffData, holdTurn, chargeValue);
 
         this.buffDic.Add(buffData.Type, holdBuff);
     }

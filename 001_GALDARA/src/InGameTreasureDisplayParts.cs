@@ -93,7 +93,7 @@ public class InGameTreasureDisplayParts : UiPartsBase
 	/// <summary>
 	/// Unlike the shop menu, this fade never changes blocksRaycasts.
 	/// </summary>
-	public void HideTalkMenu(UiEventNotification notification)
+	public void HideTreasureMenu(UiEventNotification notification)
 	{
 		this._canvasGroup.DOFade(0f, 1f);
 	}
@@ -101,7 +101,7 @@ public class InGameTreasureDisplayParts : UiPartsBase
 	public void OnClickTreasure()
 	{
 		OpenTreasureDialog();
-		HideTalkMenu(null);
+		HideTreasureMenu(null);
 	}
 
 	public void OnClickOver()

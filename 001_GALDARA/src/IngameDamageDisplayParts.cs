@@ -48,9 +48,9 @@ public class IngameDamageDisplayParts : UiPartsBase {
             .GetComponent<Text>();
         damageText.text = damage.ToString();
         damageText.transform.localPosition = GameUtility.GetCanvasPos(
-            rectTransform: target.transform,
+            worldTransform: target.transform,
             parent: this.transform as RectTransform,
-            cameraType: GameMainSceneBase.I.ModelManager.CurrentDirectionCamera,
+            worldCamera: GameMainSceneBase.I.ModelManager.CurrentDirectionCamera,
             uiCanvasCamera: GameMainSceneBase.I.UiManager.UiCanvas.worldCamera
         );
 

@@ -46,9 +46,9 @@ public class IngameMonsterBuffDisplayParts : UiPartsBase {
         this.monsters[index] = notification.args[0] as MonsterController;
         // The root is put where the monster stands, so its buffs line up under it.
         this.buffRoots[index].localPosition = GameUtility.GetCanvasPos(
-            rectTransform: this.monsters[index].transform,
+            worldTransform: this.monsters[index].transform,
             parent: this.transform as RectTransform,
-            cameraType: GameMainSceneBase.I.ModelManager.CurrentDirectionCamera,
+            worldCamera: GameMainSceneBase.I.ModelManager.CurrentDirectionCamera,
             uiCanvasCamera: GameMainSceneBase.I.UiManager.UiCanvas.worldCamera
         );
     }

@@ -295,9 +295,9 @@ public class IngameSceneBattleDirection : DirectionBase
         if (notification.args.Length == 0)
             return;
 
-        int v = (int)notification.args[0];
+        int monsterId = (int)notification.args[0];
 
-        GameDataManager.I.TryGetMonsterData(v, out MonsterData data);
+        GameDataManager.I.TryGetMonsterData(monsterId, out MonsterData data);
 
         if (!data)
             return;

@@ -142,8 +142,8 @@ public class MapFormatData : BaseData
     {
         // Find comes from the project's extensions; an unknown id yields no entry and the next
         // line reads it.
-        var mapDatas = MapFormatStages.Find(t => t.MapFormatStageID == mapFormatStageID);
+        var mapFormatStage = MapFormatStages.Find(t => t.MapFormatStageID == mapFormatStageID);
         // A stage with no next ids, null or empty, is treated as the last one.
-        return mapDatas.NextMapFormatStageIDs == null || mapDatas.NextMapFormatStageIDs.Length == 0;
+        return mapFormatStage.NextMapFormatStageIDs == null || mapFormatStage.NextMapFormatStageIDs.Length == 0;
     }
 }

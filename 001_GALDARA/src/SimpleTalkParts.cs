@@ -128,15 +128,15 @@ public class SimpleTalkParts : UiPartsBase
     [MethodButton("")]
     private void AutoSet(int length)
     {
-        const int LevelType = 4;
-        const int ShopType = 4;
-        outgameTalkDatas = new LevelTalkData[LevelType];
-        for (int i = 0; i < LevelType; i++)
+        const int LevelCount = 4;
+        const int ShopTypeCount = 4;
+        outgameTalkDatas = new LevelTalkData[LevelCount];
+        for (int i = 0; i < LevelCount; i++)
         {
             outgameTalkDatas[i] = new LevelTalkData();
-            outgameTalkDatas[i].TalkDatas = new TalkData[ShopType]; // shop type
+            outgameTalkDatas[i].TalkDatas = new TalkData[ShopTypeCount]; // shop type
 
-            for (int j = 0; j < ShopType; j++)
+            for (int j = 0; j < ShopTypeCount; j++)
             {
                 outgameTalkDatas[i].TalkDatas[j] = new TalkData();
                 outgameTalkDatas[i].TalkDatas[j].simpleTalkMessages = new MessageType[length];
