@@ -196,19 +196,19 @@ public class GameTalkManager : MonoBehaviour
                         }
                         break;
                     case GameTalkCondition.ConditionType.ChapterEasyClearCount:
-                        if (GameDataManager.I.Player.CurrentChapterClearStageProgress[0] >= item.TalkCondition.ConditionFlag)
+                        if (GameDataManager.I.Player.CurrentChapterClearStageProgress[(int)MapDifficulty.Easy] >= item.TalkCondition.ConditionFlag)
                         {
                             talkAssets.Add(item);
                         }
                         break;
                     case GameTalkCondition.ConditionType.ChapterNormalClearCount:
-                        if (GameDataManager.I.Player.CurrentChapterClearStageProgress[1] >= item.TalkCondition.ConditionFlag)
+                        if (GameDataManager.I.Player.CurrentChapterClearStageProgress[(int)MapDifficulty.Normal] >= item.TalkCondition.ConditionFlag)
                         {
                             talkAssets.Add(item);
                         }
                         break;
                     case GameTalkCondition.ConditionType.ChapterHardClearCount:
-                        if (GameDataManager.I.Player.CurrentChapterClearStageProgress[2] >= item.TalkCondition.ConditionFlag)
+                        if (GameDataManager.I.Player.CurrentChapterClearStageProgress[(int)MapDifficulty.Hard] >= item.TalkCondition.ConditionFlag)
                         {
                             talkAssets.Add(item);
                         }

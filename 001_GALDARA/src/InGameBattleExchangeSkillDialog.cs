@@ -81,15 +81,15 @@ public class InGameBattleExchangeSkillDialog : DialogBase
     {
         exchangeSkillNameText.ChangeTextByKey(exchangeSkill.SkillName);
         exchangeSkillDescriptionText.ChangeTextByKey(exchangeSkill.SKillDescription, exchangeSkill.BaseDamage);
-        // A Range of 0 (One) shows the single-target label; any other value shows the all label.
-        exchangeSkillRangeText.ChangeTextByKey((int)exchangeSkill.Range == 0 ? MessageType.Battle_Skill_Rang_One : MessageType.Battle_Skill_Rang_All);
+        // A Range of One shows the single-target label; any other value shows the all label.
+        exchangeSkillRangeText.ChangeTextByKey(exchangeSkill.Range == SkillRange.One ? MessageType.Battle_Skill_Rang_One : MessageType.Battle_Skill_Rang_All);
 
         exchangeSkillCostText.text = exchangeSkill.NeedCost.ToString();
 
         // A UseCount of -1 means unlimited uses.
         exchangeSkillUseCountText.text = exchangeSkill.UseCount == -1 ? "∞" : exchangeSkill.UseCount.ToString();
 
-        if (forSell == true)
+        if (forSell)
         {
             priceText.text = exchangeSkill.CurrentPrice.ToString();
 
@@ -113,7 +113,7 @@ public class InGameBattleExchangeSkillDialog : DialogBase
         changeSkillButton.interactable = !forSell || GameDataManager.I.Player.Coin >= exchangeSkill.CurrentPrice;
         holdSkillNameText.ChangeTextByKey(selectSkillData.SkillName);
         holdSkillDescriptionText.ChangeTextByKey(selectSkillData.SKillDescription, selectSkillData.BaseDamage);
-        holdSkillRange.ChangeTextByKey((int)selectSkillData.Range == 0 ? MessageType.Battle_Skill_Rang_One : MessageType.Battle_Skill_Rang_All);
+        holdSkillRange.ChangeTextByKey(selectSkillData.Range == SkillRange.One ? MessageType.Battle_Skill_Rang_One : MessageType.Battle_Skill_Rang_All);
 
         holdSkillCostText.text = selectSkillData.NeedCost.ToString();
 

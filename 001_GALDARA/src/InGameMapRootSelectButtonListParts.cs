@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Runtime.CompilerServices;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -145,17 +144,20 @@ public class InGameMapRootSelectButtonListParts : UiPartsBase
 			case StageDataBase.StageType.MonsterNormal:
 			case StageDataBase.StageType.MonsterElite:
 			case StageDataBase.StageType.MonsterBoss:
-				GameMainSceneBase.I.ChangeCurrentDisplay(1, 1, null, true);
+				GameMainSceneBase.I.ChangeCurrentDisplay((int)InGameMainSceneModelManager.DirectionType.Battle,
+					(int)InGameMainSceneUiManager.LayoutTypeEnum.Battle, null, true);
 				break;
 			case StageDataBase.StageType.Shop:
 				// Returning to a shop or rest marks it uncleared again so its screen can be used
 				// once more; battle stages leave the flag alone.
 				GameDataManager.I.Player.IngameData.CurrentStageIsCleared = false;
-				GameMainSceneBase.I.ChangeCurrentDisplay(2, 2, null, true);
+				GameMainSceneBase.I.ChangeCurrentDisplay((int)InGameMainSceneModelManager.DirectionType.Shop,
+					(int)InGameMainSceneUiManager.LayoutTypeEnum.Shop, null, true);
 				break;
 			case StageDataBase.StageType.Rest:
 				GameDataManager.I.Player.IngameData.CurrentStageIsCleared = false;
-				GameMainSceneBase.I.ChangeCurrentDisplay(4, 4, null, true);
+				GameMainSceneBase.I.ChangeCurrentDisplay((int)InGameMainSceneModelManager.DirectionType.Rest,
+					(int)InGameMainSceneUiManager.LayoutTypeEnum.Rest, null, true);
 				break;
 			default:
 				break;

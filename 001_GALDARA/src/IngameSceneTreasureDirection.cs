@@ -22,10 +22,9 @@ public class IngameSceneTreasureDirection : DirectionBase
     /// The base class reads background states through this enum type, so the order Bg1..Bg3 is the
     /// index stored below.
     /// </summary>
-    public override System.Type BgStateEnumType => typeof(BgType);
+    public override Type BgStateEnumType => typeof(BgType);
     
-    protected override int CurrentDirectionEnumIndex =>
-        5;
+    protected override int CurrentDirectionEnumIndex => (int)InGameMainSceneModelManager.DirectionType.Treasure;
     
     protected override GameSetting.Sound.Audio_ID[] UsedSeList => new GameSetting.Sound.Audio_ID[]
     {

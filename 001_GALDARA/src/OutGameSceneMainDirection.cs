@@ -16,10 +16,7 @@ public class OutgameSceneMainDirection : DirectionBase
 
     public override Type BgStateEnumType => typeof(BgType);
 
-    /// <summary>
-    /// This must match DirectionType.Main in OutGameMainSceneModelManager.
-    /// </summary>
-    protected override int CurrentDirectionEnumIndex => 0;
+    protected override int CurrentDirectionEnumIndex => (int)OutGameMainSceneModelManager.DirectionType.Main;
     public override IEnumerator PlayExitDirection()
     {
         yield break;

@@ -89,7 +89,8 @@ public class OutGameShopDisplayParts : UiPartsBase
     {
         // Checks chapter clear before leaving the shop screen.
         GameDataManager.I.CheckAndSetChapterClear();
-        GameMainSceneBase.I.ChangeCurrentDisplay(0, 0);
+        GameMainSceneBase.I.ChangeCurrentDisplay((int)OutGameMainSceneModelManager.DirectionType.Main,
+            (int)OutGameMainSceneUiManager.LayoutTypeEnum.Home);
     }
 
     protected override void OnDestroy()

@@ -50,10 +50,7 @@ public class OutgameSceneShopDirection : DirectionBase
     }
 
     public override Type BgStateEnumType => typeof(BuildingTypeWithProgress);
-    /// <summary>
-    /// This must match DirectionType.Shop in OutGameMainSceneModelManager.
-    /// </summary>
-    protected override int CurrentDirectionEnumIndex => 1;
+    protected override int CurrentDirectionEnumIndex => (int)OutGameMainSceneModelManager.DirectionType.Shop;
 
     protected override IEnumerator OnSetUp()
     {
