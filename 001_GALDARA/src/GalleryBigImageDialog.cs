@@ -89,7 +89,7 @@ public class GalleryBigImageDialog : DialogBase
     public void OnClickMiddle()
     {
         int nextSubIndex = 0;
-        if(TryFindTargetGallerySubIndex(currentDisplayIndex, out nextSubIndex, currentSubDisplayIndex + 1) is true)
+        if(TryFindTargetGallerySubIndex(currentDisplayIndex, out nextSubIndex, currentSubDisplayIndex + 1))
         {
             currentSubDisplayIndex = nextSubIndex;
             UpdateImage();

@@ -137,7 +137,7 @@ public class InGameBattleResultDialog : DialogBase {
     /// </summary>
     public void OnClickGetCoin() {
         // マイナス値を使用してコインを加算する
-        GameDataManager.I.Player.UseCoin((-this.resultData.GetRandomCoin()));
+        GameDataManager.I.Player.UseCoin(-this.resultData.GetRandomCoin());
         UiEventNotificationCenter.I.Dispatch("PlayerCoinChangedEvent");
 
         // The flag is saved right away, so the coin cannot be claimed again after the dialog is

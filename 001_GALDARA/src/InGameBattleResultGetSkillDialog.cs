@@ -67,7 +67,7 @@ public class InGameBattleResultGetSkillDialog : DialogBase
     public void OnClicked(SkillData targetSkill)
     {
         //그룹에서 받아온 버튼이 널이랑 다른지 체크해본다.
-        getSkillButton.interactable = targetSkill != null ? true : false;
+        getSkillButton.interactable = targetSkill != null;
     }
 
     /// <summary>

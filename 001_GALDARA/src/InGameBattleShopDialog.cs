@@ -62,7 +62,7 @@ public class InGameBattleShopDialog : DialogBase
             var randUncommonSkill = GameDataManager.I.GetRandomPlayerSkillDatas(SkillRarity.Uncommon, SHOP_SELL_UNCOMMMON_SKILL_COUNT, holdSkills);
             var randRareSkill = GameDataManager.I.GetRandomPlayerSkillDatas(SkillRarity.Rare, SHOP_SELL_RARE_SKILL_COUNT, holdSkills);
 
-            var allSelectSkill = new System.Collections.Generic.List<SkillData>();
+            var allSelectSkill = new List<SkillData>();
             allSelectSkill.AddRange(randCommonSkill);
             allSelectSkill.AddRange(randUncommonSkill);
             allSelectSkill.AddRange(randRareSkill);
@@ -74,7 +74,7 @@ public class InGameBattleShopDialog : DialogBase
             var randUncommonItem = GameDataManager.I.GetRandomItemDatas(ItemRarity.Uncommon, SHOP_SELL_UNCOMMON_ITEM_COUNT, holdItems);
             var randRareItem = GameDataManager.I.GetRandomItemDatas(ItemRarity.Rare, SHOP_SELL_RARE_ITEM_COUNT, holdItems);
 
-            var allSelectItem = new System.Collections.Generic.List<ItemData>();
+            var allSelectItem = new List<ItemData>();
             allSelectItem.AddRange(randCommonItem);
             allSelectItem.AddRange(randUncommonItem);
             allSelectItem.AddRange(randRareItem);
@@ -198,7 +198,7 @@ public class InGameBattleShopDialog : DialogBase
 
         if(GameDataManager.I.Player.IngameData.CharaData.SkillCanGetSkill == false)
         {
-            openExchangeDialog((skill), () => { SetSkillSelled((skill)); UpdateDialogDisplay(); });
+            openExchangeDialog(skill, () => { SetSkillSelled(skill); UpdateDialogDisplay(); });
             return;
         }
 

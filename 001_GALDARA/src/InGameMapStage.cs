@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -111,7 +110,7 @@ public class InGameMapStage : MonoBehaviour
 		GameDataManager.I.Player.IngameData.CurrentStageDeepth = this.deepth;
 
 		// This closes the pick list; the list clears and pools its buttons after its fade.
-		UiEventNotificationCenter.I.Dispatch("OnEndStageSelectEvent", new object[] { (int)this.FormatStageId });
+		UiEventNotificationCenter.I.Dispatch("OnEndStageSelectEvent", new object[] { this.FormatStageId });
 	}
 
 	public void BlockClick()
@@ -127,7 +126,7 @@ public class InGameMapStage : MonoBehaviour
 		if (this.deepth == GameDataManager.I.Player.IngameData.CurrentStageDeepth + 1 && this.IsSelectable())
 		{
 			this.stageButton.interactable = true;
-			UiEventNotificationCenter.I.Dispatch("OnMapRootSelectUnblockEvent", new object[] { (int)this.FormatStageId, this.formatStage.StageType });
+			UiEventNotificationCenter.I.Dispatch("OnMapRootSelectUnblockEvent", new object[] { this.FormatStageId, this.formatStage.StageType });
 			// Removing the listener in BlockClick is what stops a stage from adding it twice over
 			// repeated unblocks.
 			UiEventNotificationCenter.I.AddEventListener("OnMapRootSelectButtonClickedEvent", OnMapRootSelectButtonClick);

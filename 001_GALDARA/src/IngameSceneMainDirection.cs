@@ -9,13 +9,11 @@ using UnityEngine;
 /// DirectionBase를 상속한 클래스 적용후 Prepare() 메서드내 SetCurrentDirection 함수로 연출 변경하여 진행
 /// SetDirection 함수로 연출 변경시 즉각 연출 실행
 /// SetCurrentDirection 함수는 Initialize 과정에서 진행. 땜빵 기능
+/// Map scene: the player walks in and either picks the next stage or moves to the next map or
+/// clear.
 /// </summary>
 public class IngameSceneMainDirection : DirectionBase
 {
-    /// <summary>
-    /// Map scene: the player walks in and either picks the next stage or moves to the next map or
-    /// clear.
-    /// </summary>
     public enum BgType
     {
         Bg1 = 0,

@@ -9,7 +9,7 @@ using GALDARA.Jalvirio.Core;
 /// </summary>
 public class OutGameMainScene : GameMainSceneBase
 {
-    public override GameSetting.Scene.GameSceneType SceneType => global::GameSetting.Scene.GameSceneType.OutGameMain;
+    public override GameSetting.Scene.GameSceneType SceneType => GameSetting.Scene.GameSceneType.OutGameMain;
     protected override BGM_ID sceneBGM => BGM_ID.BGM2;
 
     protected override IEnumerator Prepare(ChangeSceneData data)

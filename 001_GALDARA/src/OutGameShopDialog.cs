@@ -82,7 +82,7 @@ public class OutGameShopDialog : DialogBase
     {
         // At max level only the max marker is shown, and rewardItemId, needCoinCount and
         // currentLevel keep their previous values.
-        if(GameDataManager.I.IsShopLevelMax(currentBuildingType) is true)
+        if(GameDataManager.I.IsShopLevelMax(currentBuildingType))
         {
             progressRoot.gameObject.SetActiveCheck(false);
             maxProgressRoot.gameObject.SetActiveCheck(true);
@@ -116,7 +116,7 @@ public class OutGameShopDialog : DialogBase
     public void OnTextChanged()
     {
         int inputData = 0;
-        if(int.TryParse(inputText.text, out inputData) is true)
+        if(int.TryParse(inputText.text, out inputData))
         {
             // Clamped first to the remaining need and then to the player's coins, so the amount
             // can never exceed either one.
@@ -139,7 +139,7 @@ public class OutGameShopDialog : DialogBase
     public void OnClickUp()
     {
         int inputData = 0;
-        if (int.TryParse(inputText.text, out inputData) is true)
+        if (int.TryParse(inputText.text, out inputData))
         {
             // Steps up by 100 but stops at the remaining need, e.g. 150 with 180 needed becomes
             // 180, not 250.
@@ -160,7 +160,7 @@ public class OutGameShopDialog : DialogBase
     public void OnClickDown()
     {
         int inputData = 0;
-        if (int.TryParse(inputText.text, out inputData) is true)
+        if (int.TryParse(inputText.text, out inputData))
         {
             // Steps down by 100 and stops at zero.
             inputData = Mathf.Clamp(inputData - 100, 0, needCoinCount);
@@ -194,7 +194,7 @@ public class OutGameShopDialog : DialogBase
         // Only an exact match with the remaining need is treated as a level up. Clamping keeps the
         // amount from going above it.
         bool canLevelUp = (prevInputCoinCount == needCoinCount);
-        payDialog = Instantiate(payDialogPrefab,transform.parent).GetComponent<OutGameShopPayDialog>();
+        payDialog = Instantiate(payDialogPrefab,transform.parent);
         payDialog.transform.SetLocalPosition(Vector3.zero);
         payDialog.transform.SetLocalScale(1);
         payDialog.SetUp(canLevelUp,currentBuildingType,prevInputCoinCount,currentLevel+1, () =>
@@ -202,7 +202,7 @@ public class OutGameShopDialog : DialogBase
             ItemData itemData = null;
             // The reward is read before progress is added, because UpdateDisplay later moves
             // rewardItemId to the next level.
-            if (canLevelUp is true) GameDataManager.I.TryGetItem(rewardItemId, out itemData);
+            if (canLevelUp) GameDataManager.I.TryGetItem(rewardItemId, out itemData);
             // Coins are taken and the gift given before the progress is added, so that its save
             // holds all three even if the response dialog is never closed.
             GameDataManager.I.Player.UseCoin(prevInputCoinCount);

@@ -93,7 +93,7 @@ public class OutGameShopLevelParts : UiPartsBase
             else
             {
                 // The stored level starts at 0, so 1 is added for display. Level 0 shows "Lv1".
-                shopLevelText.text = string.Format($"Lv{GameDataManager.I.GetShopLevel(buildingType) + 1}");
+                shopLevelText.text = $"Lv{GameDataManager.I.GetShopLevel(buildingType) + 1}";
             }
         }
     }

@@ -137,8 +137,7 @@ public class PlayerController : BattleController
     /// </summary>
     IEnumerator ApplyItemEffect(ItemData.ItemEffect itemEffect, bool appleBuffEffect = true)
     {
-        var type = itemEffect.EffectTarget;
-        switch (type)
+        switch (itemEffect.EffectTarget)
         {
             case ItemEffectTarget.Buff:
                 GameDataManager.I.TryGetBuff((int)itemEffect.EffectValue, out var targetBuff);

@@ -44,21 +44,21 @@ public class SkillData : BaseData
                 {
                     if (BaseShield == 0)
                     {
-                        return global::DamageType.None;
+                        return DamageType.None;
                     }
                     else
                     {
-                        return global::DamageType.Shield;
+                        return DamageType.Shield;
                     }
                 }
                 else
                 {
-                    return global::DamageType.Heal;
+                    return DamageType.Heal;
                 }
             }
             else
             {
-                return global::DamageType.Damage;
+                return DamageType.Damage;
             }
         }
     }

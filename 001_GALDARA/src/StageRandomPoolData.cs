@@ -13,7 +13,7 @@ public class StageRandomPoolData : ScriptableObject
     /// The name is built from the enum values and chapter, e.g. difficulty 1, progress 2, chapter 3
     /// gives StageRandomPoolData_1_2_3.
     /// </summary>
-    public static string StageRandomPoolDataName(MapDifficulty difficulty, MapProgress progress, int chapter) => string.Format($"{nameof(StageRandomPoolData)}_{(int)difficulty}_{(int)progress}_{chapter}");
+    public static string StageRandomPoolDataName(MapDifficulty difficulty, MapProgress progress, int chapter) => $"{nameof(StageRandomPoolData)}_{(int)difficulty}_{(int)progress}_{chapter}";
     /// <summary>
     /// Loads from a Resources subfolder with the same name as the class; Resources.Load returns
     /// null when no asset matches.

@@ -10,17 +10,17 @@ using UnityEngine.UI;
 /// </summary>
 public class SystemSettingDialog : DialogBase
 {
-    [SerializeField] private UnityEngine.GameObject[] titleOnlyGameObjects = new UnityEngine.GameObject[0];
-    [SerializeField] private UnityEngine.GameObject[] ingameOnlyGameObjects = new UnityEngine.GameObject[0];
-    [SerializeField] private UnityEngine.GameObject[] outgameOnlyGameObjects = new UnityEngine.GameObject[0];
-    [SerializeField, EnumArray(typeof(Language))] private UnityEngine.UI.Toggle[] languageToggles = new UnityEngine.UI.Toggle[0];
-    [SerializeField, EnumArray(typeof(DisplayWindowSize))] private UnityEngine.UI.Toggle[] displayWindowSizeToggles = new UnityEngine.UI.Toggle[0];
+    [SerializeField] private GameObject[] titleOnlyGameObjects = new GameObject[0];
+    [SerializeField] private GameObject[] ingameOnlyGameObjects = new GameObject[0];
+    [SerializeField] private GameObject[] outgameOnlyGameObjects = new GameObject[0];
+    [SerializeField, EnumArray(typeof(Language))] private Toggle[] languageToggles = new Toggle[0];
+    [SerializeField, EnumArray(typeof(DisplayWindowSize))] private Toggle[] displayWindowSizeToggles = new Toggle[0];
 
-    [SerializeField] private UnityEngine.UI.Slider mainVolumeSlider;
-    [SerializeField] private UnityEngine.UI.Slider bgmVolumeSlider;
-    [SerializeField] private UnityEngine.UI.Slider seVolumeSlider;
-    [SerializeField] private UnityEngine.UI.Slider autoNextPageSpaceTimeSlider;
-    [SerializeField] private UnityEngine.UI.Slider autoDisplaySpaceTimeSlider;
+    [SerializeField] private Slider mainVolumeSlider;
+    [SerializeField] private Slider bgmVolumeSlider;
+    [SerializeField] private Slider seVolumeSlider;
+    [SerializeField] private Slider autoNextPageSpaceTimeSlider;
+    [SerializeField] private Slider autoDisplaySpaceTimeSlider;
 
     [SerializeField] private UiAudioToggle fullScreenToggle;
 
@@ -134,7 +134,7 @@ public class SystemSettingDialog : DialogBase
     {
         // The chosen size is saved first, even when it is not one of the three handled sizes and
         // the resolution is left unchanged.
-        var newDisplayWindowSize = (GameSetting.Display.DisplayWindowSize)displayWindowSize;
+        var newDisplayWindowSize = (DisplayWindowSize)displayWindowSize;
         GameDataManager.I.System.SetWindowSize(newDisplayWindowSize);
         bool isFullScreen = GameDataManager.I.System.GetIsFullScreen();
         switch (newDisplayWindowSize)
