@@ -53,8 +53,10 @@ namespace Host
             {
                 if (front != null) return $"refused: {front.GetType().Name} is in front";
                 var index = (int)Enum.Parse(layout.UiPartsEnumType, name);
-                var button = ((RectTransform[])typeof(UiLayoutBase).GetField("uiPartsRoot", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(layout))[index]?.GetComponentInChildren<Button>();
-                if (button != null && !button.interactable) return "refused: the button is not interactable";
+                var root = ((RectTransform[])typeof(UiLayoutBase).GetField("uiPartsRoot", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(layout))[index];
+                var button = root?.GetComponentInChildren<Button>(true);
+                if (root != null && !Visible(root.gameObject) || button != null && !(Visible(button.gameObject) && button.interactable))
+                    return $"refused: {name} is hidden or not interactable";
                 var onClick = layout.GetType().GetMethod("OnClick", new[] { typeof(int) });
                 if (onClick != null) Invoke(onClick, layout, new object[] { index });
                 else Invoke(layout.GetType().GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(string) }, null),
@@ -99,11 +101,11 @@ namespace Host
         }
 
         /// <summary>The button that a handler sits behind, as the prefab wires them: the button field whose name
-        /// (less "Button") the handler's name ends with (OnClickGetItem: itemButton, OnClickStage: stageButton).</summary>
+        /// (less "Button") the handler's name (less "Button") ends with (OnClickGetItem: itemButton, OnClickGetSkillButton: getSkillButton).</summary>
         private static Button HandlerButton(Component target, string handler)
         {
             var field = target.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).FirstOrDefault(f =>
-                f.FieldType == typeof(Button) && f.Name != "button" && handler.EndsWith(f.Name.Replace("Button", ""), StringComparison.OrdinalIgnoreCase));
+                f.FieldType == typeof(Button) && f.Name != "button" && handler.Replace("Button", "").EndsWith(f.Name.Replace("Button", ""), StringComparison.OrdinalIgnoreCase));
             return field?.GetValue(target) as Button;
         }
 

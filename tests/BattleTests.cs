@@ -209,6 +209,8 @@ namespace Tests
             var screen = UseSkill(3);
             Assert.Contains("inGameBattleBuffUnitPrefab(Clone)/buffIcon: <Buff_1>", screen);
             Assert.Contains("inGameBattleBuffUnitPrefab(Clone)/holdTurnText: 2", screen);
+            // Focus is on the player: the monsters' buff area stays empty.
+            Assert.Empty(GameMainSceneBase.I.GetComponentInChildren<IngameMonsterBuffDisplayParts>().GetComponentsInChildren<InGameBattleBuffUnit>());
             UseSkill(0, Monsters[0]);
             BiteNext();
             UseSkill(4, Monsters[0]);
@@ -317,6 +319,7 @@ namespace Tests
             SetHp(Monsters[1], 1);
             UseSkill(0, Monsters[1]);
             Assert.Null(GameHost.Click("OnClickGetSkill"));
+            Assert.StartsWith("refused", GameHost.Click("OnClickGetSkillButton"));
             Assert.Null(GameHost.Click("buttons0/OnClick"));
             var chosen = GameUiManager.I.FocusedDialog.GetComponentInChildren<SkillSwitchSelectButtonGroup>().CurrentSelectedSkillData.ID;
             Assert.Null(GameHost.Click("OnClickGetSkillButton"));

@@ -89,6 +89,14 @@ namespace Tests
             Assert.Contains("resultText: You paid and received a trinket.", GameHost.Screen());
             Assert.Equal(0, GameDataManager.I.Player.Coin);
             Assert.Single(Chara.HoldItems);
+
+            // With every normal item held, the draw finds nothing: the coins go and no item comes.
+            Chara.HoldItems = new[] { 1, 2, 3, 4, 5 };
+            GameDataManager.I.Player.SetCoin(40);
+            NextEvent(1);
+            Assert.Null(GameHost.Click("OnClickOption1"));
+            Assert.Equal(10, GameDataManager.I.Player.Coin);
+            Assert.Equal(5, Chara.HoldItems.Length);
             Assert.Empty(Engine.Exceptions);
         }
 

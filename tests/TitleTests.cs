@@ -15,6 +15,7 @@ namespace Tests
             Assert.Contains("New Game", screen);
             Assert.Contains("Options", screen);
             Assert.DoesNotContain("Continue", screen);
+            Assert.StartsWith("refused", GameHost.Click("ContinueGameButtonParts"));
             Assert.Contains("bgm: BGM1", screen);
             Assert.Empty(Engine.Exceptions);
         }

@@ -342,9 +342,13 @@ public class InGameBattleEventDialog : DialogBase
 
                 case EventData.EventResult.EventResultType.ItemGetRandomNormal:
                     {
-                        // Assumes GetNormalItemDatas returns at least one item; First throws on an
-                        // empty result.
-                        var randomNormalItem = GameDataManager.I.GetNormalItemDatas((int)resultValue[0], GameDataManager.I.Player.IngameData.CharaData.HoldItems).First();
+                        // When every normal item is held, this entry grants nothing and the loop moves
+                        // on without firing the callback.
+                        var randomNormalItem = GameDataManager.I.GetNormalItemDatas((int)resultValue[0], GameDataManager.I.Player.IngameData.CharaData.HoldItems).FirstOrDefault();
+                        if (randomNormalItem == null)
+                        {
+                            break;
+                        }
                         GameDataManager.I.Player.IngameData.CharaData.GetItem(randomNormalItem.ID);
                         if (i == result.EventResults.Length - 1)
                         {

@@ -60,7 +60,7 @@ public class IngameMonsterBuffDisplayParts : UiPartsBase {
         // Expects four arguments: buff data, the fighter it is on, hold turn and charge.
         var buffData = notification.args[0] as BuffData;
         // The player's buffs, and those of a monster that has died, are not shown here.
-        var index = Array.IndexOf(this.monsters, notification.args[1] as MonsterController);
+        var index = notification.args[1] is MonsterController monster ? Array.IndexOf(this.monsters, monster) : -1;
         if (index < 0) {
             return;
         }
