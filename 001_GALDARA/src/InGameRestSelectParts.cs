@@ -45,14 +45,8 @@ public class InGameRestSelectParts : UiPartsBase
 	{
 		if (this.restSelectDialog == null)
 		{
-			var dialogRoot = GameMainSceneBase.I.UiManager.CurrentUiLayout.DialogRoot;
-
 			// Dialogs are made on first use under the current layout's dialog root and fill it.
-			this.restSelectDialog = GameObject.Instantiate(this.restSelectDialogPrefab.gameObject).GetComponent<InGameBattleRestSelectDialog>();
-			this.restSelectDialog.CachedRectTrans.SetParent(dialogRoot);
-			this.restSelectDialog.CachedRectTrans.SetLocalPosition(Vector3.zero);
-			this.restSelectDialog.CachedRectTrans.localScale = Vector3.one;
-			this.restSelectDialog.CachedRectTrans.sizeDelta = dialogRoot.sizeDelta;
+			this.restSelectDialog = CreateDialog(this.restSelectDialogPrefab);
 
 			// The rest dialog passes a completion callback that goes straight to the upgrade
 			// dialog.
@@ -69,13 +63,7 @@ public class InGameRestSelectParts : UiPartsBase
 	{
 		if (this.updateSkillDialog == null)
 		{
-			var dialogRoot = GameMainSceneBase.I.UiManager.CurrentUiLayout.DialogRoot;
-
-			this.updateSkillDialog = GameObject.Instantiate(this.updateSkillDialogPrefab.gameObject).GetComponent<InGameBattleUpdateSkillDialog>();
-			this.updateSkillDialog.CachedRectTrans.SetParent(dialogRoot);
-			this.updateSkillDialog.CachedRectTrans.SetLocalPosition(Vector3.zero);
-			this.updateSkillDialog.CachedRectTrans.localScale = Vector3.one;
-			this.updateSkillDialog.CachedRectTrans.sizeDelta = dialogRoot.sizeDelta;
+			this.updateSkillDialog = CreateDialog(this.updateSkillDialogPrefab);
 
 			// SetUp only runs on first creation, so later opens reuse the first completion
 			// callback rather than a new one.

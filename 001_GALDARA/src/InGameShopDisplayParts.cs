@@ -50,13 +50,7 @@ public class InGameShopDisplayParts : UiPartsBase
 	{
 		if (this.shopDialog == null)
 		{
-			var dialogRoot = GameMainSceneBase.I.UiManager.CurrentUiLayout.DialogRoot;
-
-			this.shopDialog = GameObject.Instantiate(this.shopDialogPrefab.gameObject).GetComponent<InGameBattleShopDialog>();
-			this.shopDialog.CachedRectTrans.SetParent(dialogRoot);
-			this.shopDialog.CachedRectTrans.SetLocalPosition(Vector3.zero);
-			this.shopDialog.CachedRectTrans.localScale = Vector3.one;
-			this.shopDialog.CachedRectTrans.sizeDelta = dialogRoot.sizeDelta;
+			this.shopDialog = CreateDialog(this.shopDialogPrefab);
 
 			// Dialogs destroy themselves when closed, so each sub dialog below is made and set up
 			// again, with the skill or item and sell callback of that open.
@@ -78,13 +72,7 @@ public class InGameShopDisplayParts : UiPartsBase
 	{
 		if (this.itemDisplayDialog == null)
 		{
-			var dialogRoot = GameMainSceneBase.I.UiManager.CurrentUiLayout.DialogRoot;
-
-			this.itemDisplayDialog = GameObject.Instantiate(this.itemDisplayDialogPrefab.gameObject).GetComponent<ItemDisplayDialog>();
-			this.itemDisplayDialog.CachedRectTrans.SetParent(dialogRoot);
-			this.itemDisplayDialog.CachedRectTrans.SetLocalPosition(Vector3.zero);
-			this.itemDisplayDialog.CachedRectTrans.localScale = Vector3.one;
-			this.itemDisplayDialog.CachedRectTrans.sizeDelta = dialogRoot.sizeDelta;
+			this.itemDisplayDialog = CreateDialog(this.itemDisplayDialogPrefab);
 
 			this.itemDisplayDialog.SetUp(item, true, onSell);
 		}
@@ -97,13 +85,7 @@ public class InGameShopDisplayParts : UiPartsBase
 	{
 		if (this.exchangeSkillDialog == null)
 		{
-			var dialogRoot = GameMainSceneBase.I.UiManager.CurrentUiLayout.DialogRoot;
-
-			this.exchangeSkillDialog = GameObject.Instantiate(this.exchangeSkillDialogPrefab.gameObject).GetComponent<InGameBattleExchangeSkillDialog>();
-			this.exchangeSkillDialog.CachedRectTrans.SetParent(dialogRoot);
-			this.exchangeSkillDialog.CachedRectTrans.SetLocalPosition(Vector3.zero);
-			this.exchangeSkillDialog.CachedRectTrans.localScale = Vector3.one;
-			this.exchangeSkillDialog.CachedRectTrans.sizeDelta = dialogRoot.sizeDelta;
+			this.exchangeSkillDialog = CreateDialog(this.exchangeSkillDialogPrefab);
 
 			this.exchangeSkillDialog.SetUp(skill, true, onSell);
 		}
@@ -115,13 +97,7 @@ public class InGameShopDisplayParts : UiPartsBase
 	{
 		if (this.updateSkillDialog == null)
 		{
-			var dialogRoot = GameMainSceneBase.I.UiManager.CurrentUiLayout.DialogRoot;
-
-			this.updateSkillDialog = GameObject.Instantiate(this.updateSkillDialogPrefab.gameObject).GetComponent<InGameBattleUpdateSkillDialog>();
-			this.updateSkillDialog.CachedRectTrans.SetParent(dialogRoot);
-			this.updateSkillDialog.CachedRectTrans.SetLocalPosition(Vector3.zero);
-			this.updateSkillDialog.CachedRectTrans.localScale = Vector3.one;
-			this.updateSkillDialog.CachedRectTrans.sizeDelta = dialogRoot.sizeDelta;
+			this.updateSkillDialog = CreateDialog(this.updateSkillDialogPrefab);
 
 			this.updateSkillDialog.SetUp(true, -1, null);
 		}

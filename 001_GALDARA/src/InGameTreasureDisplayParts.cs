@@ -41,13 +41,7 @@ public class InGameTreasureDisplayParts : UiPartsBase
 	{
 		if (this.itemDisplayDialog == null)
 		{
-			var dialogRoot = GameMainSceneBase.I.UiManager.CurrentUiLayout.DialogRoot;
-
-			this.itemDisplayDialog = GameObject.Instantiate(this.itemDisplayDialogPrefab.gameObject).GetComponent<ItemDisplayDialog>();
-			this.itemDisplayDialog.CachedRectTrans.SetParent(dialogRoot);
-			this.itemDisplayDialog.CachedRectTrans.SetLocalPosition(Vector3.zero);
-			this.itemDisplayDialog.CachedRectTrans.localScale = Vector3.one;
-			this.itemDisplayDialog.CachedRectTrans.sizeDelta = dialogRoot.sizeDelta;
+			this.itemDisplayDialog = CreateDialog(this.itemDisplayDialogPrefab);
 
 			// Item display here has no sell action. The dialog destroys itself when closed, so the
 			// next open sets it up with the item then given.
@@ -61,13 +55,7 @@ public class InGameTreasureDisplayParts : UiPartsBase
 	{
 		if (this.treasureDialog == null)
 		{
-			var dialogRoot = GameMainSceneBase.I.UiManager.CurrentUiLayout.DialogRoot;
-
-			this.treasureDialog = GameObject.Instantiate(this.treasureDialogPrefab.gameObject).GetComponent<InGameTreasureDialog>();
-			this.treasureDialog.CachedRectTrans.SetParent(dialogRoot);
-			this.treasureDialog.CachedRectTrans.SetLocalPosition(Vector3.zero);
-			this.treasureDialog.CachedRectTrans.localScale = Vector3.one;
-			this.treasureDialog.CachedRectTrans.sizeDelta = dialogRoot.sizeDelta;
+			this.treasureDialog = CreateDialog(this.treasureDialogPrefab);
 
 			this.treasureDialog.SetUp(this.OpenItemDisplayDialog);
 		}
